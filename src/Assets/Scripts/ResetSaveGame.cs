@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ResetSaveGame : MonoBehaviour {
+
+	public void DoResetSaveGame()
+	{
+		PlayerPrefs.DeleteAll();
+	}
+}

@@ -1,0 +1,4 @@
+namespace Velvarix
+{
+    delegate void StringSetter(string val);
+}

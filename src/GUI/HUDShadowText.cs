@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// This component will create a shadow for a text mesh
+/// </summary>
+[RequireComponent(typeof(TextMesh))]
+[RequireComponent(typeof(MeshRenderer))]
+public class HUDShadowText : MonoBehaviour {
+	GameObject shadow;
+	
+	public Color shadowColor = Color.black;
+	public Vector3 shadowOffset = Vector3.forward*0.15f;
+	
+	public void Start() {
+		
+		if (shadow == null && (transform.parent == null || transform.parent.GetComponent<HUDShadowText>() == null)) {
+			
+			// Create a clone of the object we are casting a shadow of
+			shadow = (GameObject)Instantiate(gameObject);
+			shadow.name = "shadow";
+			
+			shadow.transform.parent = transform;
+			shadow.transform.localPosition = Vector3.zero;
+			shadow.transform.localRotation = Quaternion.identity;
+			shadow.transform.localScale = Vector3.one;
+		}
+		
+	}
+	
+	public void Update() {
+		
+		if (shadow == null ) {
+			return;
+		}
+		
+		// Load to objects
+		TextMesh textMesh = GetComponent<TextMesh>();
+		TextMesh shadowTextMesh = shadow.GetComponent<TextMesh>();
+		Renderer shadowRenderer = shadow.GetComponent<Renderer>();
+		
+		if(shadowTextMesh==null || shadowRenderer==null) return;
+		
+		
+		// Update the shadow if necessary
+		shadowTextMesh.text = textMesh.text;
+		shadowRenderer.material = renderer.sharedMaterial;
+		shadowRenderer.material.color = new Color(shadowColor.r, shadowColor.g, shadowColor.b, shadowRenderer.material.color.a);
+		shadow.transform.localPosition = shadowOffset;
+	}
+}

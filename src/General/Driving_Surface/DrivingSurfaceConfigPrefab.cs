@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class DrivingSurfaceConfigPrefab : MonoBehaviour {
+	public DrivingSurface.Surface surface;
+}

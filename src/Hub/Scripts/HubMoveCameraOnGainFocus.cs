@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HubMoveCameraOnGainFocus : MonoBehaviour {
+	public Transform destination;
+	public float speed = 0.5f;
+	
+	public void OnGainFocus() {
+		if (HubMainCamera.instance != null && destination != null) {
+			iTween.stop(HubMainCamera.instance.gameObject);
+			iTween.moveToWorld(HubMainCamera.instance.gameObject, speed, 0.0f, destination.position);
+			iTween.RotateToWorld(HubMainCamera.instance.gameObject, speed, 0.0f, destination.rotation.eulerAngles);
+		}
+	}
+}

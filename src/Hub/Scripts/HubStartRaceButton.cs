@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class HubStartRaceButton : MonoBehaviour {
+	
+	public	int	raceNumber;
+	
+	
+	public void OnPreActivate() {
+		Debug.Log("HubStartRaceButton:OnPreActivate " + name);
+		UIObjectBehaviour rob = GetComponent<UIObjectBehaviour>();
+		if (rob == null) {
+			return;	
+		}
+		int mapId = HubSelectMapButton.currentMapId;
+		
+		rob.unlockKey = EconomyManager.GetRaceUnlockedKey(mapId, raceNumber+1);
+		Debug.Log( name + " Setting unlock key to " + rob.unlockKey);
+	}
+	
+	public void OnGainFocus() {
+		PlayerPrefs.SetInt("CurrentRace", raceNumber);
+	}
+	
+	public void OnTrigger() {
+		string loadingLevel = HubSelectMapButton.currentMapName;
+		Debug.Log("Sending load message for " + loadingLevel);
+		if (loadingLevel.Length > 0) {
+			HubLoadingGUI.Instance.StartLoadScene(loadingLevel);
+   		}
+	}
+}

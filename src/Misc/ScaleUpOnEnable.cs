@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// ScaleUpOnEnable.cs - scales up the host when it is enabled
+/// </summary>
+public class ScaleUpOnEnable : MonoBehaviour {
+	
+	public float time = 0.5f;
+	public float delay = 0;
+	public iTween.EasingType function;
+	
+	public void OnEnable() {
+		ScaleUp();
+	}
+	
+	private void ScaleUp() {
+		Vector3 finalScale = transform.localScale;
+		transform.localScale = new Vector3(float.Epsilon, float.Epsilon, float.Epsilon);
+		iTween.scaleTo(gameObject, time, delay, finalScale, function);
+		
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HubGuiElement : MonoBehaviour {
+
+    public bool isFocused;
+
+	public virtual void DrawGUI () {
+	}
+}
