@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using Velvarix;
 using UnityEngine;
 
 public class SavedState

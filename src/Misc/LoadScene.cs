@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LoadScene : MonoBehaviour {
+	
+	public void DoLoadSceneName(string sceneName) {
+		Application.LoadLevel(sceneName);
+	}
+}

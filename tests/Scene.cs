@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty world, with the engine's log kept quiet.
+public abstract class SceneTest
+{
+	protected SceneTest()
+	{
+		Host.Reset();
+		Host.log = null;
+	}
+}
+
+// Builds small scenes through the host API, as Unity's scene files would hold them.
+static class Scene
+{
+	public static T Add<T>(string name) where T : Component
+	{
+		return new GameObject(name).AddComponent<T>();
+	}
+
+	public static T Add<T>(GameObject parent, string name) where T : Component
+	{
+		T c = Add<T>(name);
+		c.transform.parent = parent.transform;
+		return c;
+	}
+
+	public static TextAsset Data(string file)
+	{
+		return new TextAsset(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", file)));
+	}
+
+	// The string table with the game's data file handed in as Unity's scene would.
+	public static StringTable Strings()
+	{
+		StringTable table = Add<StringTable>("StringTable");
+		table.externalAssetBuild = false;
+		table.xmlAsset = Data("Alternator Mod Text Assets.xml");
+		return table;
+	}
+
+	public static PKEvent.Entry Wire(PKEvent ev, GameObject target, string message, string argumentMember = null)
+	{
+		PKEvent.Entry entry = new PKEvent.Entry { target = target, message = message, argumentMember = argumentMember };
+		ev.entries.Add(entry);
+		return entry;
+	}
+
+	// A script that records the messages it gets.
+	public class Probe : MonoBehaviour
+	{
+		public readonly System.Collections.Generic.List<string> heard = new System.Collections.Generic.List<string>();
+
+		public void Receive(object value) { heard.Add(Convert.ToString(value)); }
+		public void Ping() { heard.Add("Ping"); }
+	}
+}
