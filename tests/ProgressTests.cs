@@ -135,4 +135,35 @@ public class ProgressTests : SceneTest
 		Assert.Equal(95.5f, PlayerPrefs.GetFloat("SOLMEREN_race_4_time"));
 		Assert.False(local.BetterThan(server));
 	}
+
+	[Fact]
+	public void EditorCheatsShowAfterRAndChangeTheProgress()
+	{
+		Host.Editor(true, true);
+		Host.Load("proto_hub", () => Scene.Add<HubCheats>("Cheats"));
+		Host.Step(0.02f);
+		Assert.Empty(Host.Shown);
+		Host.Press(KeyCode.R);
+		Host.Step(0.02f);
+		Assert.Contains("give all pods", Host.Shown);
+
+		Host.Click("$1mil");
+		Host.Click("finish chapter 2");
+		Host.Click("Give Mods Lvl3");
+		Host.Step(0.02f);
+		Assert.Equal(1000000, EconomyManager.Cash);
+		Assert.True(EconomyManager.IsRaceUnlocked("m2r3"));
+		Assert.True(EconomyManager.IsRaceUnlocked("m3r1"));
+		Assert.False(EconomyManager.IsRaceUnlocked("m3r2"));
+		Assert.True(EconomyManager.HasModBeenUnlocked("CarMod_Power_B_Lvl3"));
+
+		Host.Click("give all pods");
+		Host.Step(0.02f);
+		Assert.Equal(9, EconomyManager.GetNumPodsForMap(4));
+		Host.Click("reset all");
+		Host.Step(0.02f);
+		Assert.True(EconomyManager.IsRaceUnlocked("m1r1"));
+		Assert.False(EconomyManager.IsMapUnlocked("Map1"));
+		Assert.Equal(0, EconomyManager.Cash);
+	}
 }
