@@ -30,6 +30,27 @@ static class Scene
 		return c;
 	}
 
+	// A level with flat ground, anything else the test builds, and the car on it at rest, facing +z.
+	public static GameObject Car(GameObject prefab, Action build = null)
+	{
+		GameObject car = null;
+		Host.Load("test", () =>
+		{
+			RaceLevel.Ground(new float[1, 1, 0]);
+			if (build != null) build();
+			car = (GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(0, 0.1f, 0), Quaternion.identity);
+		});
+		return car;
+	}
+
+	public static CarModPrefab Mod(string name, CarModData.Type type, CarStatsObject stats)
+	{
+		CarModPrefab mod = Host.Prefab(name).AddComponent<CarModPrefab>();
+		mod.data.modType = type;
+		mod.data.modStats = stats;
+		return mod;
+	}
+
 	public static TextAsset Data(string file)
 	{
 		return new TextAsset(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", file)));
