@@ -6,6 +6,102 @@ using UnityEngine;
 public static class RaceLevel
 {
 	public const float TrackRadius = 80f;
+	public static readonly float[] Checkpoints = { 0.05f, 0.3f, 0.55f, 0.8f, 0.97f };
+
+	// The level: the race's data, its cars and track, the player's stats, the string table and
+	// Sparky, the HUD texts and the result screen, whose continue prompt takes the race back to the hub.
+	public static void Build(int laps)
+	{
+		Ground(new float[1, 1, 0]);
+		RaceSpline track = Track();
+		RaceData race = new GameObject("Race").AddComponent<RaceData>();
+		race.raceKeyPrefix = "m1r1";
+		race.laps = laps;
+		race.raceSpline = track;
+		race.checkpointRoot = new GameObject("Checkpoints").transform;
+		foreach (float t in Checkpoints)
+		{
+			BoxCollider gate = Place(new GameObject("Checkpoint").AddComponent<RaceCheckpoint>(), race.checkpointRoot, track, t, 0).gameObject.AddComponent<BoxCollider>();
+			gate.isTrigger = true;
+			gate.center = new Vector3(0, 2, 0);
+			gate.size = new Vector3(30, 6, 2);
+		}
+		race.startLocationsRoot = new GameObject("Start Positions");
+		for (int i = 0; i < 4; i++)
+		{
+			Place(new GameObject("Pos" + i).transform, race.startLocationsRoot.transform, track, i < 2 ? 0.04f : 0.025f, i % 2 == 0 ? -3f : 3f).position += Vector3.up * 0.1f;
+		}
+		race.compeditorSpawnRoot = new GameObject("Racers");
+		race.raceConfigPrefab = Host.Prefab("Race Config").AddComponent<RaceConfigPrefab>();
+		race.raceConfigPrefab.opponentPrefabs = new System.Collections.Generic.List<GameObject> { Opponent("Blaze", 20f), Opponent("Comet", 19f), Opponent("Nova", 18f) };
+		race.raceConfigPrefab.unlockRaceKey = "m1r2";
+		race.playerCarPrefab = Car("Player", 22f);
+		race.playerCarPrefab.tag = "Player";
+		race.playerCarPrefab.AddComponent<RacePlayerCar>();
+		race.socialManagerPrefab = Host.Prefab("SocialManager").AddComponent<SocialManager>();
+		PlayerStats stats = new GameObject("Player Stats").AddComponent<PlayerStats>();
+
+		StringTable strings = new GameObject("String Table").AddComponent<StringTable>();
+		strings.externalAssetBuild = false;
+		strings.xmlAsset = new TextAsset("Alternator Mod Text Assets", System.IO.File.ReadAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "data", "Alternator Mod Text Assets.xml")));
+		SparkyWidget sparky = new GameObject("Sparky").AddComponent<SparkyWidget>();
+		sparky.mainLine = Text("Sparky Line", sparky.transform).gameObject.AddComponent<DialogueScriptReader>();
+		sparky.mainLine.output = sparky.mainLine.GetComponent<TextMesh>();
+
+		new GameObject("Timer").AddComponent<PlayerHUDTimer>();
+		PlayerHUDPosition position = new GameObject("Position").AddComponent<PlayerHUDPosition>();
+		position.positionText = Text("Place", position.transform);
+		position.suffixText = Text("Suffix", position.transform);
+		PlayerHUDLapText lap = new GameObject("Lap").AddComponent<PlayerHUDLapText>();
+		lap.currentLapDisplay = Text("Current Lap", lap.transform);
+		lap.lapCountDisplay = Text("Laps", lap.transform);
+
+		RaceResultScreen results = new GameObject("Results").AddComponent<RaceResultScreen>();
+		results.lines = new RaceResultScreen.Line[4];
+		for (int i = 0; i < 4; i++)
+		{
+			results.lines[i] = new RaceResultScreen.Line { nameText = Text("Name" + i, results.transform), timeText = Text("Time" + i, results.transform) };
+		}
+		results.playerPlaceLine = Text("Your Place", results.transform);
+		GameObject next = new GameObject("Continue");
+		next.AddComponent<RaceBackToHubEvent>();
+		next.SetActive(false);
+		Wire(stats.onRaceFinished, results.gameObject, "Activate");
+		Wire(results.onActivate, results.gameObject, "DoActivateObject").argumentObject = next;
+		results.gameObject.AddComponent<ActivateObject>();
+		Wire(next.AddComponent<AnyKeyOrMouseEvent>().onAnyKeyDown, next, "BackToHub");
+	}
+
+	static T Place<T>(T item, Transform parent, RaceSpline track, float t, float side) where T : Component
+	{
+		Vector3 along = track.GetTangent(t);
+		item.transform.parent = parent;
+		item.transform.position = track.GetPoint(t) + Vector3.Cross(Vector3.up, along).normalized * side;
+		item.transform.rotation = Quaternion.LookRotation(along);
+		return item;
+	}
+
+	static TextMesh Text(string name, Transform parent)
+	{
+		TextMesh text = new GameObject(name).AddComponent<TextMesh>();
+		text.transform.parent = parent;
+		return text;
+	}
+
+	static PKEvent.Entry Wire(PKEvent ev, GameObject target, string message)
+	{
+		PKEvent.Entry entry = new PKEvent.Entry { target = target, message = message };
+		ev.entries.Add(entry);
+		return entry;
+	}
+
+	static GameObject Opponent(string name, float maxSpeed)
+	{
+		GameObject car = Car(name, maxSpeed);
+		car.GetComponent<CarBehaviour>().directInput = false;
+		car.AddComponent<RaceCompeditor>().carName = name;
+		return car;
+	}
 
 	// A car prefab as the game's are made: body, wheel and effect prefabs for CarSetupBehaviour to
 	// build from, and the default, boost and handbrake states it drives in.

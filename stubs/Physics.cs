@@ -77,7 +77,14 @@ namespace UnityEngine
 			return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass);
 		}
 
-		// The inertia of the body's box collider (or of a half-metre ball) with its mass.
+		// The mass a push along a direction at a point meets, turning the body as well as moving it.
+		internal float EffectiveMass(Vector3 point, Vector3 direction)
+		{
+			Vector3 arm = Vector3.Cross(point - worldCenterOfMass, direction);
+			return 1f / (1f / mass + Vector3.Dot(arm, InverseInertia(arm)));
+		}
+
+		// The inertia of the body's box collider (or of a one-metre box) with its mass.
 		Vector3 InverseInertia(Vector3 torque)
 		{
 			BoxCollider box = GetComponent<BoxCollider>();
@@ -271,10 +278,11 @@ namespace UnityEngine
 		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
 
 		// The ground below, along the suspension, as far as the spring's travel and the radius reach.
-		internal void FindGround(Rigidbody body)
+		// Cars do not collide here, so a wheel only stands on colliders that no rigidbody moves.
+		internal void FindGround(List<Collider> ground)
 		{
 			RaycastHit hit;
-			grounded = Physics.Cast(new Ray(WorldCenter, -transform.up), suspensionDistance + radius, -1, false, body, out hit);
+			grounded = Physics.Cast(ground, new Ray(WorldCenter, -transform.up), suspensionDistance + radius, -1, out hit);
 			groundHit = new WheelHit();
 			if (grounded) groundHit = new WheelHit { collider = hit.collider, point = hit.point, normal = hit.normal };
 		}
@@ -296,7 +304,7 @@ namespace UnityEngine
 			Vector3 vp = body.GetPointVelocity(c);
 			float load = suspensionSpring.spring * (x - suspensionSpring.targetPosition * suspensionDistance) + suspensionSpring.damper * (x - compression) / dt;
 			float vUp = Vector3.Dot(vp, up);
-			if (x >= suspensionDistance && vUp < 0f) load -= vUp * share / dt;
+			if (x >= suspensionDistance && vUp < 0f) load -= vUp * body.EffectiveMass(c, up) / groundedWheels / dt;
 			load = Math.Max(0f, load);
 			compression = x;
 
@@ -331,22 +339,24 @@ namespace UnityEngine
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = -1)
 		{
-			return Cast(new Ray(origin, direction), distance, layerMask, true, null, out hitInfo);
+			return Cast(Colliders(), new Ray(origin, direction), distance, layerMask, out hitInfo);
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = -1)
 		{
-			return Cast(ray, distance, layerMask, true, null, out hitInfo);
+			return Cast(Colliders(), ray, distance, layerMask, out hitInfo);
 		}
 
-		internal static bool Cast(Ray ray, float distance, int layerMask, bool triggers, Rigidbody ignore, out RaycastHit hitInfo)
+		// Raycasts hit the colliders of the scene, triggers too, but not wheels.
+		static List<Collider> Colliders() { return World.Active<Collider>().Where(c => c.enabled && !(c is WheelCollider)).ToList(); }
+
+		internal static bool Cast(List<Collider> colliders, Ray ray, float distance, int layerMask, out RaycastHit hitInfo)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
-			foreach (Collider c in World.Active<Collider>())
+			foreach (Collider c in colliders)
 			{
-				if (!c.enabled || c is WheelCollider || (c.isTrigger && !triggers) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				if (ignore != null && c.attachedRigidbody == ignore) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				RaycastHit hit;
 				if (c.Raycast(ray, found ? hitInfo.distance : distance, out hit))
 				{
@@ -360,10 +370,11 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			List<WheelCollider> wheels = World.Active<WheelCollider>().Where(w => w.enabled).ToList();
+			List<Collider> ground = Colliders().Where(c => !c.isTrigger && c.attachedRigidbody == null).ToList();
 			foreach (Rigidbody body in World.Active<Rigidbody>().ToList())
 			{
 				List<WheelCollider> own = wheels.Where(w => w.attachedRigidbody == body).ToList();
-				foreach (WheelCollider w in own) w.FindGround(body);
+				foreach (WheelCollider w in own) w.FindGround(ground);
 				int grounded = own.Count(w => w.isGrounded);
 				foreach (WheelCollider w in own) w.ApplyForces(body, Math.Max(1, grounded), dt);
 				body.Integrate(dt);
@@ -374,7 +385,7 @@ namespace UnityEngine
 		// A collider on a rigidbody overlapping a trigger: both objects hear of it once, and when it leaves.
 		static void Triggers()
 		{
-			List<Collider> colliders = World.Active<Collider>().Where(c => c.enabled && !(c is WheelCollider)).ToList();
+			List<Collider> colliders = Colliders();
 			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
 			foreach (Collider trigger in colliders.Where(c => c.isTrigger))
 			{
@@ -403,7 +414,7 @@ namespace UnityEngine
 		{
 			Camera cam = Camera.main;
 			RaycastHit hit;
-			GameObject over = cam != null && Cast(cam.ScreenPointToRay(Input.mousePosition), float.PositiveInfinity, -1, true, null, out hit) ? hit.collider.gameObject : null;
+			GameObject over = cam != null && Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) ? hit.collider.gameObject : null;
 			if (over != mouseOver)
 			{
 				if (mouseOver) mouseOver.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver);
@@ -436,7 +447,22 @@ namespace UnityEngine
 	{
 		public TerrainData terrainData;
 
-		public static Terrain activeTerrain { get { return World.Active<Terrain>().FirstOrDefault(t => t.enabled); } }
+		static Terrain active;
+		static int activeFrame = -1;
+
+		// The first enabled terrain of the scene, looked for once a frame.
+		public static Terrain activeTerrain
+		{
+			get
+			{
+				if (activeFrame != World.frame || active == null || !active.enabled)
+				{
+					active = World.Active<Terrain>().FirstOrDefault(t => t.enabled);
+					activeFrame = World.frame;
+				}
+				return active;
+			}
+		}
 
 		// The height of the ground below a point, above the terrain's own position.
 		public float SampleHeight(Vector3 worldPosition)

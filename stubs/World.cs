@@ -32,9 +32,20 @@ namespace UnityEngine
 
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
 
-		internal static IEnumerable<T> Active<T>() where T : Component
+		// The components of a type on the active objects of the scene.
+		internal static List<T> Active<T>() where T : Component
 		{
-			return SceneObjects().Where(g => g.lastActive).SelectMany(g => g.GetComponents<T>());
+			List<T> found = new List<T>();
+			foreach (GameObject go in objects)
+			{
+				if (!go.lastActive || !go.InScene) continue;
+				foreach (Component c in go.components)
+				{
+					T t = c as T;
+					if (t != null && !c.destroyed) found.Add(t);
+				}
+			}
+			return found;
 		}
 
 		internal static void Reset()
@@ -306,13 +317,20 @@ namespace UnityEngine
 	// Calls script methods by name, private ones too, as Unity's messages do.
 	internal static class Messages
 	{
-		static readonly Dictionary<string, MethodInfo[]> cache = new Dictionary<string, MethodInfo[]>();
-
-		static MethodInfo[] Find(Type type, string name)
+		sealed class Receiver
 		{
-			string key = type.FullName + ":" + name;
-			MethodInfo[] found;
-			if (!cache.TryGetValue(key, out found))
+			public MethodInfo method;
+			public Type parameter;
+		}
+
+		static readonly Dictionary<Type, Dictionary<string, Receiver[]>> cache = new Dictionary<Type, Dictionary<string, Receiver[]>>();
+
+		static Receiver[] Find(Type type, string name)
+		{
+			Dictionary<string, Receiver[]> methods;
+			if (!cache.TryGetValue(type, out methods)) cache[type] = methods = new Dictionary<string, Receiver[]>();
+			Receiver[] found;
+			if (!methods.TryGetValue(name, out found))
 			{
 				List<MethodInfo> list = new List<MethodInfo>();
 				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -320,19 +338,18 @@ namespace UnityEngine
 					list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
 						.Where(m => m.Name == name && m.GetParameters().Length <= 1 && !list.Any(o => o.GetBaseDefinition() == m.GetBaseDefinition())));
 				}
-				cache[key] = found = list.ToArray();
+				methods[name] = found = list.Select(m => new Receiver { method = m, parameter = m.GetParameters().Select(p => p.ParameterType).FirstOrDefault() }).ToArray();
 			}
 			return found;
 		}
 
-		static MethodInfo Pick(MethodInfo[] methods, object value, bool hasValue)
+		static Receiver Pick(Receiver[] receivers, object value, bool hasValue)
 		{
-			MethodInfo noArgs = null;
-			foreach (MethodInfo m in methods)
+			Receiver noArgs = null;
+			foreach (Receiver r in receivers)
 			{
-				ParameterInfo[] ps = m.GetParameters();
-				if (ps.Length == 0) noArgs = noArgs ?? m;
-				else if (hasValue && (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value))) return m;
+				if (r.parameter == null) noArgs = noArgs ?? r;
+				else if (hasValue && (value == null ? !r.parameter.IsValueType : r.parameter.IsInstanceOfType(value))) return r;
 			}
 			return noArgs;
 		}
@@ -343,14 +360,13 @@ namespace UnityEngine
 		static object Call(Component c, string name, object value, bool hasValue)
 		{
 			if (!(c is MonoBehaviour)) return null;
-			MethodInfo m = Pick(Find(c.GetType(), name), value, hasValue);
-			if (m == null) return null;
-			return Invoke(c, m, value);
+			Receiver r = Pick(Find(c.GetType(), name), value, hasValue);
+			return r == null ? null : Invoke(c, r, value);
 		}
 
-		static object Invoke(Component c, MethodInfo m, object value)
+		static object Invoke(Component c, Receiver r, object value)
 		{
-			try { return m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }); }
+			try { return r.method.Invoke(c, r.parameter == null ? null : new[] { value }); }
 			catch (TargetInvocationException e)
 			{
 				Debug.LogError(e.InnerException.ToString());
@@ -364,16 +380,16 @@ namespace UnityEngine
 			bool received = false;
 			foreach (MonoBehaviour c in go.components.OfType<MonoBehaviour>().ToList())
 			{
-				MethodInfo[] methods = Find(c.GetType(), name);
-				if (methods.Length == 0) continue;
-				MethodInfo m = Pick(methods, value, value != null);
+				Receiver[] receivers = Find(c.GetType(), name);
+				if (receivers.Length == 0) continue;
+				Receiver r = Pick(receivers, value, value != null);
 				received = true;
-				if (m == null)
+				if (r == null)
 				{
 					Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name);
 					continue;
 				}
-				Invoke(c, m, value);
+				Invoke(c, r, value);
 			}
 			return received;
 		}
