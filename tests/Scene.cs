@@ -65,6 +65,27 @@ static class Scene
 		return table;
 	}
 
+	// Puts the mouse over a point of the world, as the main camera sees it.
+	public static void MouseAt(Vector3 world)
+	{
+		Camera cam = Camera.main;
+		Vector3 local = cam.transform.InverseTransformPoint(world);
+		float tan = (float)Math.Tan(cam.fieldOfView * Math.PI / 360);
+		float aspect = (float)Screen.width / Screen.height;
+		Host.Mouse(new Vector3((local.x / local.z / tan / aspect + 1) * Screen.width / 2, (local.y / local.z / tan + 1) * Screen.height / 2, 0));
+	}
+
+	// A click on a point of the world: the mouse goes there, then its button goes down and up.
+	public static void Click(Vector3 world)
+	{
+		MouseAt(world);
+		Host.Step(0.02f);
+		Host.MouseButton(0, true);
+		Host.Step(0.02f);
+		Host.MouseButton(0, false);
+		Host.Step(0.02f);
+	}
+
 	public static PKEvent.Entry Wire(PKEvent ev, GameObject target, string message, string argumentMember = null)
 	{
 		PKEvent.Entry entry = new PKEvent.Entry { target = target, message = message, argumentMember = argumentMember };
