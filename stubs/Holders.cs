@@ -24,7 +24,7 @@ namespace UnityEngine
 		public Material material
 		{
 			get { return materials[0]; }
-			set { shared = new[] { value }; instanced = true; }
+			set { shared = new[] { value }; instanced = false; }
 		}
 
 		public Material[] materials

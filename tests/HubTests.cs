@@ -54,7 +54,7 @@ public class HubTests : SceneTest
 			loading = Scene.Add<HubLoadingGUI>("Loading");
 			loading.loadGUIRoot = new GameObject("Loader");
 			loading.loadGUIRoot.SetActive(false);
-			Scene.Add<Transform>(loading.gameObject, "podtute_m1r1").gameObject.SetActive(false);
+			Scene.Child(loading.gameObject, "podtute_m1r1").gameObject.SetActive(false);
 			loading.skipButton = Button(loading, "Skip", new Vector3(0, -3, 10)).gameObject;
 			loading.skipButton.AddComponent<LevelLoader>();
 			loading.skipButton.SetActive(false);

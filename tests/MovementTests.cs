@@ -139,8 +139,8 @@ public class MovementTests : SceneTest
 			onEnable.gameObject.SetActive(false);
 			parent = Scene.Add<ScaleUpChildrenOnStart>("Row").transform;
 			parent.GetComponent<ScaleUpChildrenOnStart>().delayEach = 0.5f;
-			Scene.Add<Transform>(parent.gameObject, "A");
-			Scene.Add<Transform>(parent.gameObject, "B");
+			Scene.Child(parent.gameObject, "A");
+			Scene.Child(parent.gameObject, "B");
 			bar = Scene.Add<HubScaleBar>("Bar");
 		});
 		scaler.DoScaleTo(Vector3.zero);

@@ -23,6 +23,13 @@ static class Scene
 		return new GameObject(name).AddComponent<T>();
 	}
 
+	public static Transform Child(GameObject parent, string name)
+	{
+		Transform child = new GameObject(name).transform;
+		child.parent = parent.transform;
+		return child;
+	}
+
 	public static T Add<T>(GameObject parent, string name) where T : Component
 	{
 		T c = Add<T>(name);
