@@ -37,7 +37,7 @@ namespace UnityEngine
 			Screen.width = 1024;
 			Screen.height = 768;
 			Screen.fullScreen = false;
-			Screen.resolutions = new[] { new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
+			Screen.resolutions = new[] { new Resolution { width = 1920, height = 1080 } };
 		}
 
 		// A GameObject outside the scene: it gets no messages and is not found, its clones are live.
@@ -236,7 +236,7 @@ namespace UnityEngine
 		public static bool isWebPlayer { get; internal set; }
 		public static RuntimePlatform platform { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get; internal set; }
+		internal static int loadedLevel { get; set; }
 		public static bool isLoadingLevel { get { return World.pendingLevel != null; } }
 
 		// The level switches at the end of the frame.

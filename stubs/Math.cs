@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		public const float PI = (float)Math.PI;
 		public const float E = (float)Math.E;
-		public const float Deg2Rad = PI / 180f;
+		internal const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Epsilon = float.Epsilon;
 
@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
@@ -31,7 +30,7 @@ namespace UnityEngine
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 
-		public static float LerpAngle(float a, float b, float t)
+		internal static float LerpAngle(float a, float b, float t)
 		{
 			float delta = Repeat(b - a, 360f);
 			if (delta > 180f) delta -= 360f;
@@ -113,7 +112,7 @@ namespace UnityEngine
 		}
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 
@@ -275,22 +274,18 @@ namespace UnityEngine
 		public override string ToString() { return string.Format("({0:F2}, {1:F2}, {2:F2}, {3:F2})", x, y, z, w); }
 	}
 
+	// Only handed from a transform to the gizmos, which draw nothing.
 	public struct Matrix4x4
 	{
-		public Vector3 translation;
-		public Quaternion rotation;
-		public Vector3 scale;
+		Vector3 translation, scale;
+		Quaternion rotation;
 
-		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+		internal Matrix4x4(Vector3 translation, Quaternion rotation, Vector3 scale)
 		{
-			Matrix4x4 m;
-			m.translation = pos;
-			m.rotation = q;
-			m.scale = s;
-			return m;
+			this.translation = translation;
+			this.rotation = rotation;
+			this.scale = scale;
 		}
-
-		public Vector3 MultiplyPoint(Vector3 p) { return translation + rotation * Vector3.Scale(scale, p); }
 	}
 
 	public struct Color
@@ -328,16 +323,14 @@ namespace UnityEngine
 
 		public float xMin { get { return x; } }
 		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
+		public bool Contains(Vector2 p) { return p.x >= x && p.x < x + width && p.y >= y && p.y < y + height; }
 		public bool Contains(Vector3 p) { return Contains(new Vector2(p.x, p.y)); }
 	}
 
 	public struct Bounds
 	{
-		public Vector3 center, extents;
+		public Vector3 center;
+		Vector3 extents;
 
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
@@ -351,7 +344,7 @@ namespace UnityEngine
 			center = min + extents;
 		}
 
-		public bool Intersects(Bounds o)
+		internal bool Intersects(Bounds o)
 		{
 			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
 		}
@@ -361,7 +354,7 @@ namespace UnityEngine
 	{
 		public Vector3 origin, direction;
 
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		internal Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
 
 		public Vector3 GetPoint(float d) { return origin + direction * d; }
 	}
@@ -376,6 +369,6 @@ namespace UnityEngine
 
 	public struct Resolution
 	{
-		public int width, height, refreshRate;
+		public int width, height;
 	}
 }

@@ -71,7 +71,7 @@ namespace UnityEngine
 
 		internal bool InScene { get { return !destroyed && !transform.root.gameObject.isPrefab; } }
 		public bool activeSelf { get { return activeSelfFlag; } }
-		public bool activeInHierarchy
+		internal bool activeInHierarchy
 		{
 			get { return activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
@@ -112,7 +112,7 @@ namespace UnityEngine
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
 			return transform.SelfAndDescendants()
-				.Where(t => includeInactive || t.gameObject.activeInHierarchy || !InScene)
+				.Where(t => includeInactive || t.gameObject.activeInHierarchy)
 				.SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
 		}
 
@@ -134,10 +134,7 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type needed in new[] { req.m_Type0, req.m_Type1 })
-				{
-					if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-				}
+				if (GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			}
 			Component c = Attach((Component)Activator.CreateInstance(type));
 			Serializer.ApplyDefaults(c);
@@ -250,17 +247,15 @@ namespace UnityEngine
 		public bool IsInvoking(string methodName) { return World.invokes.Any(i => i.owner == this && i.method == methodName); }
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForEndOfFrame { }
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
@@ -273,9 +268,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		internal readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

@@ -43,9 +43,9 @@ namespace UnityEngine
 		public Vector3 velocity, angularVelocity, centerOfMass;
 		public float mass = 1f, drag, angularDrag = 0.05f;
 		public bool useGravity = true, isKinematic;
-		Vector3 acceleration, deltaV, angularAcceleration, deltaW;
+		Vector3 acceleration, deltaV, angularAcceleration;
 
-		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
+		internal Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 
@@ -66,13 +66,13 @@ namespace UnityEngine
 
 		public void AddRelativeTorque(Vector3 torque) { AddTorque(transform.TransformDirection(torque)); }
 
-		public void AddForceAtPosition(Vector3 force, Vector3 position)
+		internal void AddForceAtPosition(Vector3 force, Vector3 position)
 		{
 			AddForce(force);
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force));
 		}
 
-		public Vector3 GetPointVelocity(Vector3 worldPoint)
+		internal Vector3 GetPointVelocity(Vector3 worldPoint)
 		{
 			return velocity + Vector3.Cross(angularVelocity, worldPoint - worldCenterOfMass);
 		}
@@ -100,14 +100,14 @@ namespace UnityEngine
 			{
 				velocity += (acceleration + (useGravity ? Physics.gravity : Vector3.zero)) * dt + deltaV;
 				velocity *= Math.Max(0f, 1f - drag * dt);
-				angularVelocity += angularAcceleration * dt + deltaW;
+				angularVelocity += angularAcceleration * dt;
 				angularVelocity *= Math.Max(0f, 1f - angularDrag * dt);
 				if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
 				transform.position += velocity * dt;
 				float angle = angularVelocity.magnitude * dt * Mathf.Rad2Deg;
 				if (angle > 0f) transform.rotation = Quaternion.AngleAxis(angle, angularVelocity) * transform.rotation;
 			}
-			acceleration = deltaV = angularAcceleration = deltaW = Vector3.zero;
+			acceleration = deltaV = angularAcceleration = Vector3.zero;
 		}
 	}
 
@@ -478,7 +478,6 @@ namespace UnityEngine
 		float[,] heights = new float[2, 2];
 		float[,,] alphamaps = new float[1, 1, 0];
 
-		public int heightmapResolution { get { return heights.GetLength(0); } }
 		public int alphamapResolution { get { return alphamaps.GetLength(0); } }
 
 		// Heights are rows along z of columns along x, 0 to 1 of the terrain's height.

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform: a parent/child hierarchy of local position, rotation and scale,
 // with the world values, directions and conversions computed through the parents.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public sealed class Transform : Component, IEnumerable
+	public sealed class Transform : Component
 	{
 		Vector3 localPos;
 		Quaternion localRot = Quaternion.identity;
@@ -32,7 +31,7 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 
-		public Vector3 lossyScale
+		internal Vector3 lossyScale
 		{
 			get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
 		}
@@ -85,17 +84,6 @@ namespace UnityEngine
 
 		public Transform Find(string name) { return FindChild(name); }
 
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-			{
-				if (t == other) return true;
-			}
-			return false;
-		}
-
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
 		internal IEnumerable<Transform> SelfAndDescendants()
 		{
 			yield return this;
@@ -121,7 +109,7 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public Matrix4x4 localToWorldMatrix { get { return Matrix4x4.TRS(position, rotation, lossyScale); } }
+		public Matrix4x4 localToWorldMatrix { get { return new Matrix4x4(position, rotation, lossyScale); } }
 
 		public void LookAt(Transform target) { LookAt(target.position); }
 
@@ -130,7 +118,5 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, Vector3.up);
 		}
-
-		public void Rotate(Vector3 eulerAngles) { localRotation = localRot * Quaternion.Euler(eulerAngles); }
 	}
 }

@@ -284,7 +284,6 @@ public class HubTests : SceneTest
 		MouseEvents mouse = null;
 		ObjectEvents life = null;
 		AnyKeyOrMouseEvent key = null;
-		Camera second = null;
 		Host.Load("proto_hub", () =>
 		{
 			Camera();
