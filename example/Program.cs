@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -29,15 +30,16 @@ static class Program
 			Host.Step(1f);
 			Console.WriteLine("{0}  place {1}{2}  lap {3}/{4}", Text("Timer"), Text("Place"), Text("Suffix"), Text("Current Lap"), Text("Laps"));
 		}
-		Host.Step(0.1f);
+		List<string> said = new List<string>();
+		for (DialogueScriptReader sparky = GameObject.Find("Sparky Line").GetComponent<DialogueScriptReader>(); sparky.Running; Host.Step(0.5f))
+		{
+			if (!said.Contains(sparky.output.text) && sparky.output.text.Length > 0) said.Add(sparky.output.text);
+		}
 		Console.WriteLine();
 		for (int i = 0; i < 4; i++) Console.WriteLine("{0,-14} {1}", Text("Name" + i), Text("Time" + i));
 		Console.WriteLine(Text("Your Place"));
 		Console.WriteLine("Cash ${0}, supporters {1}", EconomyManager.Cash, EconomyManager.TotalSupporters);
-		for (string said = null; GameObject.Find("Sparky Line").GetComponent<DialogueScriptReader>().Running; Host.Step(0.5f))
-		{
-			if (Text("Sparky Line") != said && Text("Sparky Line").Length > 0) Console.WriteLine("Sparky: " + (said = Text("Sparky Line")));
-		}
+		Console.WriteLine("Sparky: " + string.Join(" ", said));
 		Host.MouseButton(0, true);
 		Host.Step(0.04f);
 		Console.WriteLine("Next level: " + Application.loadedLevelName);
