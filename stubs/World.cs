@@ -88,7 +88,7 @@ namespace UnityEngine
 			if (b.enabled && !b.destroyed && b.gameObject.lastActive) Messages.Call(b, "OnEnable");
 		}
 
-		internal static void Build(Action build)
+		static void Build(Action build)
 		{
 			building++;
 			try { build(); }
