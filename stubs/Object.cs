@@ -107,13 +107,10 @@ namespace UnityEngine
 			return GetComponentsInChildren<T>().FirstOrDefault();
 		}
 
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		// Inactive children are left out, as in Unity.
+		public T[] GetComponentsInChildren<T>() where T : Component
 		{
-			return transform.SelfAndDescendants()
-				.Where(t => includeInactive || t.gameObject.activeInHierarchy)
-				.SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
+			return transform.SelfAndDescendants().Where(t => t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -242,7 +239,6 @@ namespace UnityEngine
 		public void StopAllCoroutines() { World.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { World.invokes.RemoveAll(i => i.owner == this); }
 		public void CancelInvoke(string methodName) { World.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 		public bool IsInvoking(string methodName) { return World.invokes.Any(i => i.owner == this && i.method == methodName); }
 	}
