@@ -88,6 +88,7 @@ public class LoginTests : SceneTest
 		string message = SolmerenPage.scores.Single();
 		Assert.StartsWith("callsign=Comet Volt,currentcarconfig=CarMod_Boost_A_Lvl1:CarMod_Power_B_Lvl2:,currentstate=,", message);
 		Assert.Contains(",race_2_place=0,race_2_pods=1,race_2_supporters=6,race_2_time=80,", message);
+		Assert.Contains(",race_3_place=2147483647,race_3_pods=-2147483648,race_3_supporters=-2147483648,", message);
 		Assert.EndsWith(",race_score_overall=,totalmoney=1200", message);
 	}
 

@@ -61,8 +61,18 @@ public class MapTests : SceneTest
 		Assert.Equal(0.75f, RaceSupportCounter.RaceProgress);
 	}
 
+	static RaceModPod Pod(int id)
+	{
+		RaceModPod pod = Scene.Add<RaceModPod>("Pod " + id);
+		pod.podId = id;
+		BoxCollider box = pod.gameObject.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(1, 3, 1);
+		return pod;
+	}
+
 	[Fact]
-	public void APodGoesWhenFoundElseCollectingItNamesItsTechnology()
+	public void APodGoesWhenFoundElseThePlayersCarCollectsItAndSparkyNamesItsTechnology()
 	{
 		EconomyManager.AssignFoundPod("m1r1", 0);
 		RaceModPod found = null, fresh = null;
@@ -74,13 +84,24 @@ public class MapTests : SceneTest
 			RacePlayerModLoader loader = Scene.Add<RacePlayerModLoader>("Mod Loader");
 			loader.podToResearchData = Host.Prefab("Pods").AddComponent<PodToResearchData>();
 			loader.podToResearchData.map1.race1.pod1 = new PodToResearchData.PodData(CarModData.Type.Handling, HudModButton.ModFamily.ModFamilyB);
-			found = Scene.Add<RaceModPod>("Pod 0");
-			fresh = Scene.Add<RaceModPod>("Pod 1");
-			fresh.podId = 1;
+			found = Pod(0);
+			fresh = Pod(1);
 		});
 		Host.Step(0.02f);
 		Assert.True(found == null);
-		fresh.Collect();
+		RaceController race = GameObject.Find("Race").GetComponent<RaceController>();
+		race.playerCar.EnableAutoPilot();
+		Host.Step(5f);
+		Transform opponent = race.Compeditors.First(c => c.GetComponent<RacePlayerCar>() == null).transform;
+		fresh.transform.position = opponent.position + opponent.forward * 6;
+		Host.Step(1f);
+		Assert.True(fresh != null);
+		Assert.False(EconomyManager.HasPodBeenFound("m1r1", 1));
+
+		Transform player = race.playerCar.transform;
+		fresh.transform.position = player.position + player.forward * 6;
+		Host.Step(1f);
+		Assert.True(fresh == null);
 		Assert.True(EconomyManager.HasPodBeenFound("m1r1", 1));
 		Assert.EndsWith(" You found the torque vectoring pod!", sparky.mainLine.output.text);
 	}

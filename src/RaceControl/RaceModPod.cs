@@ -19,6 +19,16 @@ public class RaceModPod : MonoBehaviour
 		}
 	}
 
+	// The player's car picks the pod up as it drives through
+	public void OnTriggerEnter(Collider other)
+	{
+		if (other.attachedRigidbody != null && other.attachedRigidbody.GetComponent<RacePlayerCar>() != null)
+		{
+			Collect();
+			Destroy(gameObject);
+		}
+	}
+
     // Gotta check if the pod exists
     private bool ShouldExist()
     {

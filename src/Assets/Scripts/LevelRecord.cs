@@ -78,7 +78,7 @@ public class LevelRecord
 	{
 		if (!PlayerPrefs.HasKey("SOLMEREN_" + GetPlaceIdentifier()))
 		{
-			EconomyManager.SetTime("SOLMEREN_" + GetPlaceIdentifier(), System.Int32.MaxValue);
+			EconomyManager.SetPlace("SOLMEREN_" + GetPlaceIdentifier(), System.Int32.MaxValue);
 		}
 		return PlayerPrefs.GetInt("SOLMEREN_" + GetPlaceIdentifier());
 	}
@@ -102,7 +102,7 @@ public class LevelRecord
 	{
 		if (!PlayerPrefs.HasKey("SOLMEREN_" + GetPodsIdentifier()))
 		{
-			EconomyManager.SetTime("SOLMEREN_" + GetPodsIdentifier(), System.Int32.MinValue);
+			EconomyManager.SetPods("SOLMEREN_" + GetPodsIdentifier(), System.Int32.MinValue);
 		}
 		return PlayerPrefs.GetInt("SOLMEREN_" + GetPodsIdentifier());
 	}
@@ -125,7 +125,7 @@ public class LevelRecord
 	{
 		if (!PlayerPrefs.HasKey("SOLMEREN_" + GetSupportersIdentifier()))
 		{
-			EconomyManager.SetTime("SOLMEREN_" + GetSupportersIdentifier(), System.Int32.MinValue);
+			EconomyManager.SetSupporters("SOLMEREN_" + GetSupportersIdentifier(), System.Int32.MinValue);
 		}
 		return PlayerPrefs.GetInt("SOLMEREN_" + GetSupportersIdentifier());
 	}
