@@ -1,6 +1,7 @@
 // Stand-in for Unity's immediate-mode GUI, headless: each OnGUI runs once a frame, what it shows is
 // recorded for the host, and controls return the answers the host gave through Host (a click on a
-// button by its text, typed text, a chosen grid option, a slider value), else their current value.
+// button by its text, typed text, a chosen grid option, a slider value), else their current value;
+// a password field shows its mask character, one a letter.
 // Layout, areas, scroll views, skins, styles and colours pass through.
 using System;
 using System.Collections.Generic;
@@ -70,13 +71,13 @@ namespace UnityEngine
 			return held.Contains(text);
 		}
 
-		internal static string DoField(string text)
+		internal static string DoField(string text, char? mask = null)
 		{
 			string name = nextControlName ?? string.Empty;
 			nextControlName = null;
 			string answer;
 			if (typed.TryGetValue(name, out answer)) text = answer;
-			Show(text);
+			Show(mask.HasValue ? new string(mask.Value, text.Length) : text);
 			return text;
 		}
 
@@ -107,7 +108,7 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return DoButton(text); }
 		public static void DrawTexture(Rect position, Texture image) { Show(image.name); }
 		public static string TextField(Rect position, string text) { return DoField(text); }
-		public static string PasswordField(Rect position, string password, char maskChar) { return DoField(password); }
+		public static string PasswordField(Rect position, string password, char maskChar) { return DoField(password, maskChar); }
 		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) { return DoGrid(selected, texts); }
 		public static void SetNextControlName(string name) { nextControlName = name; }
 		public static string GetNameOfFocusedControl() { return focused; }

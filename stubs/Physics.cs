@@ -277,18 +277,21 @@ namespace UnityEngine
 
 		internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
 
-		// The ground below, along the suspension, as far as the spring's travel and the radius reach.
+		// The ground below, along the suspension, as far as the spring's travel and the radius reach,
+		// and as far again as the wheel falls in the step, so that a fast landing is not missed.
 		// Cars do not collide here, so a wheel only stands on colliders that no rigidbody moves.
-		internal void FindGround(List<Collider> ground)
+		internal void FindGround(List<Collider> ground, Rigidbody body, float dt)
 		{
 			RaycastHit hit;
-			grounded = Physics.Cast(ground, new Ray(WorldCenter, -transform.up), suspensionDistance + radius, -1, out hit);
+			float fall = Math.Max(0f, -Vector3.Dot(body.GetPointVelocity(WorldCenter), transform.up)) * dt;
+			grounded = Physics.Cast(ground, new Ray(WorldCenter, -transform.up), suspensionDistance + radius + fall, -1, out hit);
 			groundHit = new WheelHit();
 			if (grounded) groundHit = new WheelHit { collider = hit.collider, point = hit.point, normal = hit.normal };
 		}
 
 		// The spring and damper hold the body up; the tyre drives and brakes along the wheel's heading
-		// and grips sideways, each force up to the load times the friction's stiffness.
+		// and grips sideways, each force up to the load times the friction's stiffness. A wheel that
+		// would bottom out in the step stops its fall, with no more than its share of the body's mass.
 		internal void ApplyForces(Rigidbody body, int groundedWheels, float dt)
 		{
 			if (!grounded)
@@ -304,7 +307,7 @@ namespace UnityEngine
 			Vector3 vp = body.GetPointVelocity(c);
 			float load = suspensionSpring.spring * (x - suspensionSpring.targetPosition * suspensionDistance) + suspensionSpring.damper * (x - compression) / dt;
 			float vUp = Vector3.Dot(vp, up);
-			if (x >= suspensionDistance && vUp < 0f) load -= vUp * body.EffectiveMass(c, up) / groundedWheels / dt;
+			if (x - vUp * dt >= suspensionDistance && vUp < 0f) load -= vUp * Math.Min(body.EffectiveMass(c, up), share) / dt;
 			load = Math.Max(0f, load);
 			compression = x;
 
@@ -374,7 +377,7 @@ namespace UnityEngine
 			foreach (Rigidbody body in World.Active<Rigidbody>().ToList())
 			{
 				List<WheelCollider> own = wheels.Where(w => w.attachedRigidbody == body).ToList();
-				foreach (WheelCollider w in own) w.FindGround(ground);
+				foreach (WheelCollider w in own) w.FindGround(ground, body, dt);
 				int grounded = own.Count(w => w.isGrounded);
 				foreach (WheelCollider w in own) w.ApplyForces(body, Math.Max(1, grounded), dt);
 				body.Integrate(dt);

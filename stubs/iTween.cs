@@ -1,6 +1,6 @@
 // Stand-in for the iTween tweening library (its old static API, the members the scripts call): each
 // call adds a tween component to the target that waits out its delay, eases its property to the goal
-// over its time, removes itself and sends its onComplete message.
+// over its time, ends on the goal itself, removes itself and sends its onComplete message.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -161,17 +161,17 @@ public class iTween : MonoBehaviour
 		switch (type)
 		{
 			case FunctionType.color:
-				if (renderer != null) renderer.material.color = Color.Lerp(startColor, goalColor, e);
+				if (renderer != null) renderer.material.color = t < 1f ? Color.Lerp(startColor, goalColor, e) : goalColor;
 				break;
 			case FunctionType.rotate:
-				Current = new Vector3(Mathf.LerpAngle(start.x, goal.x, e), Mathf.LerpAngle(start.y, goal.y, e), Mathf.LerpAngle(start.z, goal.z, e));
+				Current = t < 1f ? new Vector3(Mathf.LerpAngle(start.x, goal.x, e), Mathf.LerpAngle(start.y, goal.y, e), Mathf.LerpAngle(start.z, goal.z, e)) : goal;
 				break;
 			case FunctionType.shake:
 				float left = 1f - t;
 				Current = start + new Vector3(goal.x * (UnityEngine.Random.value * 2f - 1f), goal.y * (UnityEngine.Random.value * 2f - 1f), goal.z * (UnityEngine.Random.value * 2f - 1f)) * left;
 				break;
 			default:
-				Current = start + (goal - start) * e;
+				Current = t < 1f ? start + (goal - start) * e : goal;
 				break;
 		}
 		if (t < 1f) return;

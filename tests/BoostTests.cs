@@ -32,6 +32,9 @@ public class BoostTests : SceneTest
 		float energy = PlayerStats.Instance.boostEnergy;
 		Assert.InRange(energy, 0.2f, 0.5f);
 		Assert.Equal(new[] { "Boost Ready!" }, Alerts());
+		Assert.InRange(car.transform.position.y, 0f, 0.5f);
+		Assert.True(car.GetComponentsInChildren<WheelCollider>().All(w => w.isGrounded));
+		Assert.True(car.transform.InverseTransformDirection(car.rigidbody.velocity).z > 10f);
 
 		Host.Button("Fire1", true);
 		Host.Step(0.5f);

@@ -62,6 +62,8 @@ public class LoginTests : SceneTest
 
 		TryLogin("tester", "wrong");
 		Assert.Equal(4, login.menuOption);
+		Assert.Contains("*****", Host.Shown);
+		Assert.DoesNotContain("wrong", Host.Shown);
 		TryLogin("tester", "wrong");
 		TryLogin("tester", "wrong");
 		TryLogin("tester", "rally2013");

@@ -172,6 +172,7 @@ public class MenuTests : SceneTest
 		Assert.Equal(1, gui.focus);
 		Assert.True(gui.elements[1].isFocused);
 		Assert.Equal(new[] { "Race", "Mods" }, Host.Shown);
+		Host.Step(0.02f);
 		Host.Press(KeyCode.DownArrow);
 		Host.Step(0.02f);
 		Assert.Equal(1, gui.focus);

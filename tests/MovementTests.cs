@@ -150,7 +150,7 @@ public class MovementTests : SceneTest
 		Assert.InRange(popIn.localScale.x, 0.1f, 1.9f);
 		Assert.InRange(parent.GetChild(1).localScale.x, 0f, 0.01f);
 		Host.Step(0.8f);
-		Assert.Equal(Vector3.one * float.Epsilon, scaler.transform.localScale);
+		Assert.Equal(new[] { float.Epsilon, float.Epsilon, float.Epsilon }, new[] { scaler.transform.localScale.x, scaler.transform.localScale.y, scaler.transform.localScale.z });
 		Assert.Equal(new Vector3(2, 2, 2), popIn.localScale);
 		Assert.Equal(Vector3.one, onEnable.localScale);
 		Assert.Equal(Vector3.one, parent.GetChild(0).localScale);
