@@ -28,6 +28,7 @@ public class BoostTests : SceneTest
 		car.transform.position += Vector3.up * 20f;
 		Host.Step(1f);
 		Assert.Contains("Air Time", Tricks());
+		Assert.False(car.GetComponent<CarBehaviour>().onGround);
 		Host.Step(2f);
 		float energy = PlayerStats.Instance.boostEnergy;
 		Assert.InRange(energy, 0.2f, 0.5f);
@@ -106,6 +107,8 @@ public class BoostTests : SceneTest
 	{
 		Race();
 		RaceData.Instance.raceConfigPrefab.maxGridCash = 3000;
+		Scene.Probe stops = Scene.Add<Scene.Probe>("Grid Meter");
+		Scene.Wire(PlayerStats.Instance.onStopSellToGrid, stops.gameObject, "Ping");
 		PlayerStats.Instance.AddBoostEnergy(2f);
 		Assert.Equal(2000, PlayerStats.Instance.GetGridCash());
 		Assert.True(PlayerStats.Instance.IsSellingToGrid);
@@ -116,6 +119,22 @@ public class BoostTests : SceneTest
 		PlayerStats.Instance.AddBoostEnergy(1f);
 		Assert.Contains("Max Power Sold", Alerts());
 		Assert.Equal(1f, PlayerStats.Instance.boostEnergy);
+		Assert.Equal(new[] { "Ping" }, stops.heard);
+	}
+
+	// The player leaves the race for a level with no race in it.
+	[Fact]
+	public void AJumpFillsTheBoostOutsideARaceToo()
+	{
+		Race();
+		GameObject prefab = RaceLevel.Car("Player", 22f);
+		prefab.tag = "Player";
+		car = Scene.Car(prefab, () => Scene.Add<PlayerStats>("Player Stats"));
+		Host.Axis("Vertical", 1f);
+		Host.Step(2f);
+		car.transform.position += Vector3.up * 20f;
+		Host.Step(1f);
+		Assert.InRange(PlayerStats.Instance.boostEnergy, 0.05f, 1f);
 	}
 
 	[Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -99,10 +100,11 @@ public class LoginTests : SceneTest
 	{
 		StringWriter log = new StringWriter();
 		Host.log = log;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		SavedState local = new SavedState();
-		local.Parse(new[] { "totalmoney=5000", "race_2_time=70", "bogus=1" });
+		local.Parse(new[] { "totalmoney=5000", "race_2_time=70.5", "bogus=1" });
 		Assert.Equal(5000, local.GetTotalMoney());
-		Assert.Equal(70f, PlayerPrefs.GetFloat("SOLMEREN_race_2_time"));
+		Assert.Equal(70.5f, PlayerPrefs.GetFloat("SOLMEREN_race_2_time"));
 		Assert.Contains("No registered handler for bogus", log.ToString());
 
 		SavedState server = new SavedState();
@@ -110,7 +112,7 @@ public class LoginTests : SceneTest
 		WWWForm form;
 		Assert.True(local.SyncServerToLocal(out form, server));
 		Assert.Equal("race_2_time,race_2_place,race_2_pods,race_2_supporters", form.fields.Single(f => f.Key == "FieldList").Value);
-		Assert.Equal("70", form.fields.Single(f => f.Key == "race_2_time").Value);
+		Assert.Equal("70.5", form.fields.Single(f => f.Key == "race_2_time").Value);
 		Assert.False(local.SyncServerToLocal(out form, local));
 		Assert.Null(form);
 	}

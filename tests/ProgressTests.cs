@@ -56,6 +56,9 @@ public class ProgressTests : SceneTest
 		Assert.Equal(1, EconomyManager.GetPodCount(pods, powerB));
 		Assert.Equal("CarMod_Power_B_Lvl2", EconomyManager.GetKeyForModPod(pods, powerB));
 		Assert.Equal(2, EconomyManager.GetPodCount(pods, new PodToResearchData.PodData()));
+		EconomyManager.UnassignFoundPod("m1r2", 2);
+		Assert.False(EconomyManager.HasPodBeenFound("m1r2", 2));
+		Assert.Equal(2, EconomyManager.GetNumPodsForMap(1));
 	}
 
 	[Fact]

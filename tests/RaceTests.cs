@@ -157,6 +157,16 @@ public class RaceTests : SceneTest
 	}
 
 	[Fact]
+	public void RPutsTheCarOnAutopilotInALevelWithoutAResetPrompt()
+	{
+		LoadRace();
+		Host.Step(4f);
+		Host.Press(KeyCode.R);
+		Host.Step(0.02f);
+		Assert.NotNull(player.GetComponent<AISteerSpline>());
+	}
+
+	[Fact]
 	public void AResetRegionPutsACarThatEntersItBackOnTheTrack()
 	{
 		LoadRace();

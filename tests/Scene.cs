@@ -1,17 +1,19 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from an empty world, with the engine's log kept quiet.
+// Each test starts from an empty world, with the engine's log kept quiet, in the invariant culture.
 public abstract class SceneTest
 {
 	protected SceneTest()
 	{
 		Host.Reset();
 		Host.log = null;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 	}
 }
 

@@ -10,6 +10,7 @@ public class SnapToTerrain : MonoBehaviour {
 		
 		// Cut out if we're in play mode
 		if(!Application.isEditor || Application.isPlaying) return;
+		if(Terrain.activeTerrain == null) return;
 		
 		// Calculate the new position
 		float newX = transform.position.x;

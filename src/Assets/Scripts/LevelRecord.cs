@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Globalization;
 using Velvarix;
 using UnityEngine;
 
@@ -42,7 +43,7 @@ public class LevelRecord
  	}
 	public void SetTime(string val)
 	{
-		m_time = float.Parse(val);
+		m_time = float.Parse(val, CultureInfo.InvariantCulture);
 		EconomyManager.SetTime("SOLMEREN_" + GetTimeIdentifier(), m_time);
 
 	}
@@ -138,18 +139,18 @@ public class LevelRecord
 	}
 	public string GetValueList()
 	{
-		return GetPlace() + "," + GetPods() + "," + GetSupporters() + "," + GetTime();
+		return GetPlace() + "," + GetPods() + "," + GetSupporters() + "," + GetTime().ToString(CultureInfo.InvariantCulture);
 	}
 	public string GetConcatList()
 	{
 		return GetPlaceIdentifier() + '=' + GetPlace() + ',' +
 			GetPodsIdentifier() + '=' + GetPods() + ',' +
 			GetSupportersIdentifier() + "=" + GetSupporters() + "," +
-			GetTimeIdentifier() + "=" + GetTime();
+			GetTimeIdentifier() + "=" + GetTime().ToString(CultureInfo.InvariantCulture);
 	}
 	public void AddToForm(ref WWWForm form)
 	{
-		form.AddField(GetTimeIdentifier(), m_time.ToString());
+		form.AddField(GetTimeIdentifier(), m_time.ToString(CultureInfo.InvariantCulture));
 		form.AddField(GetPlaceIdentifier(), m_place.ToString());
 		form.AddField(GetPodsIdentifier(), m_pods.ToString());
 		form.AddField(GetSupportersIdentifier(), m_supporters.ToString());

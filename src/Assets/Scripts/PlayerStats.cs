@@ -385,15 +385,16 @@ public class PlayerStats : MonoBehaviour {
 	public void AddBoostEnergy(float amount)
 	{
 		float newBoostEnergy = this.boostEnergy + amount;
+		int maxGridCash = (RaceData.Instance != null && RaceData.Instance.raceConfigPrefab != null) ? RaceData.Instance.raceConfigPrefab.maxGridCash : int.MaxValue;
 		
 		if (newBoostEnergy >= 1.0f) {
 			int cashAmount = (int)((newBoostEnergy - 1.0f) * toGridExchangeRate);
-			if(RaceData.Instance != null && RaceData.Instance.raceConfigPrefab != null && soldToGridTotal >= RaceData.Instance.raceConfigPrefab.maxGridCash)
+			if(soldToGridTotal >= maxGridCash)
 			{
 				isGridCashMaxedOut = true;
 			}
 			else if (amount > 0.0f) {
-				this.soldToGridTotal = Mathf.Clamp(this.soldToGridTotal + cashAmount, 0, RaceData.Instance.raceConfigPrefab.maxGridCash);
+				this.soldToGridTotal = Mathf.Clamp(this.soldToGridTotal + cashAmount, 0, maxGridCash);
 				
 				if (!this.isSellingToGrid) {
 					this.onStartSellToGrid.Exec(this);
@@ -401,7 +402,7 @@ public class PlayerStats : MonoBehaviour {
 				this.isSellingToGrid = true;
 			}
 		}
-		if (((amount <= 0.0f && this.isSellingToGrid) || (this.soldToGridTotal >= RaceData.Instance.raceConfigPrefab.maxGridCash))) {
+		if (this.isSellingToGrid && (amount <= 0.0f || this.soldToGridTotal >= maxGridCash)) {
 			this.isSellingToGrid = false;
 			this.onStopSellToGrid.Exec(this);
 		}

@@ -122,7 +122,7 @@ public class AISteer : MonoBehaviour
 		
 		float blend = rot / maxRotation;
         
-		bool handBrake = rot > 20.0f;
+		bool handBrake = Mathf.Abs(rot) > 20.0f;
 		
 		SendMessage("SetSteer", blend);
 		SendMessage("SetMotor", maxRotation > Mathf.Abs(aimAngle) ? 1.0f : 0.5f);

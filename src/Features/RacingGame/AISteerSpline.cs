@@ -39,7 +39,7 @@ public class AISteerSpline : MonoBehaviour
 
 
 		//do not allow driving backwards around the spline
-		if((newT > t && newT - t < 0.2f) || newT < float.Epsilon)
+		if((newT > t && newT - t < 0.2f) || newT + 1f - t < 0.2f)
 		{
 			t = newT;
 		}
@@ -92,7 +92,7 @@ public class AISteerSpline : MonoBehaviour
 		
 		float blend = rot / maxRotation;
 
-		bool handBrake = carBehaviour.onGround && rot > 5.0f && Speed >= carBehaviour.maxSpeed * 0.55f;
+		bool handBrake = carBehaviour.onGround && Mathf.Abs(rot) > 5.0f && Speed >= carBehaviour.maxSpeed * 0.55f;
 
 		if(handBrake)
 		{

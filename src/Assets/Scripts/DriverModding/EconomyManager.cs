@@ -124,7 +124,7 @@ public class EconomyManager : MonoBehaviour {
 	{
 		string podPref = raceKey + "_foundPod" + podId;
 		// remove from persistence
-		Lock(podPref);
+		PlayerPrefs.DeleteKey(podPref);
 	}
 	
 	

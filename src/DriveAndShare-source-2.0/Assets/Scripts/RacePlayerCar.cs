@@ -98,7 +98,7 @@ public class RacePlayerCar : RaceControllerItem {
 
         if (Input.GetKeyDown(KeyCode.R))
         {
-            PlayerHUDResetPrompt.Instance.Hide();
+            if (PlayerHUDResetPrompt.Instance) PlayerHUDResetPrompt.Instance.Hide();
             m_resetting = true;
             compeditor.ResetCompeditorOffset(-0.05f);
             EnableAutoPilot();

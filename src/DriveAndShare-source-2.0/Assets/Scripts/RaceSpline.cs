@@ -100,7 +100,7 @@ public class RaceSpline : MonoBehaviour {
             
             Vector3 prevPoint = p1;
             
-            for (int s = 1; s < iterations - 1; s++) {
+            for (int s = 1; s <= iterations; s++) {
                 float t = s/iterations;
                 
                 Vector3 curPoint = Curves.Hermite(p1, v1, p2, v2, t);
@@ -146,7 +146,7 @@ public class RaceSpline : MonoBehaviour {
         int loopIterations = maxControlPointId - minControlPointId;
         int controlPointOffset = minControlPointId % controlPoints.Count;
         
-        if (!closed) loopIterations = Mathf.Min(controlPoints.Count - minControlPointId, loopIterations);
+        if (!closed) loopIterations = Mathf.Min(controlPoints.Count - 1 - minControlPointId, loopIterations);
         
         for (int j = 0; j < loopIterations; j++) {
             int j0 = (j + controlPointOffset) % controlPoints.Count;
@@ -158,7 +158,7 @@ public class RaceSpline : MonoBehaviour {
             Vector3 p2 = controlPoints[j1].position;
             Vector3 v2 = controlPoints[j1].forward * controlPoints[j1].localScale.z;
             
-            for (int s = 0; s < iterations - 1; s++) {
+            for (int s = 0; s < iterations; s++) {
                 float a = s/iterations;
                 float b = (s + 1.0f)/iterations;
                 

@@ -381,6 +381,7 @@ public class CarBehaviour : MonoBehaviour
 			}
 		}
 		
+		onGround = false;
 		if(wheelCount > 0)
 		{
 			float a = Mathf.Min(maxSpeed, maxSpeed * surfaceFactor / wheelCount);
