@@ -46,7 +46,7 @@ public class HubGuiScreen : MonoBehaviour {
 
     public void Rollover(Rect r)
     {
-        GUI.color = r.Contains(Input.mousePosition) ? highlight : inactive;
+        GUI.color = r.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)) ? highlight : inactive;
     }
 
     public void Button(Rect r, string title)

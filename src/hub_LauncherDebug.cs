@@ -51,6 +51,6 @@ public class LauncherDebug : MonoBehaviour {
     
     public void Rollover(Rect r)
     {
-        GUI.color = r.Contains(Input.mousePosition) ? highlight : inactive;
+        GUI.color = r.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y)) ? highlight : inactive;
     }
 }

@@ -203,6 +203,9 @@ public class HubTests : SceneTest
 		Assert.True(lab.gameObject.activeSelf);
 		Assert.Equal(lab, HubScreen.activeScreen);
 		Assert.Equal(garage, lab.parent);
+		HubScreen.activeScreen = null;
+		change.DoHubChange(maps);
+		Assert.Equal(maps, HubScreen.activeScreen);
 	}
 
 	[Fact]

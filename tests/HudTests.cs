@@ -111,7 +111,7 @@ public class HudTests : SceneTest
 		Race(() =>
 		{
 			bar = Scene.Add<PlayerHUDBoostBar>("Boost Bar");
-			bar.valueClip = Clip(bar.animation, "Value");
+			bar.valueClip = Clip(bar.animation, "Value", 2f);
 			bar.pulseClip = Clip(bar.animation, "Pulse");
 			bar.boostEffectPrefab = Host.Prefab("Bar Flames").AddComponent<ParticleEmitter>();
 			bar.boostSoundLoopPrefab = Host.Prefab("Bar Sound").AddComponent<SoundLoop>();
@@ -124,7 +124,7 @@ public class HudTests : SceneTest
 		PlayerStats.Instance.AddBoostEnergy(0.8f);
 		Host.Button("Fire1", true);
 		Host.Step(0.5f);
-		Assert.Equal(PlayerStats.Instance.boostEnergy, bar.animation["Value"].time, 0.01);
+		Assert.Equal(PlayerStats.Instance.boostEnergy * 2f, bar.animation["Value"].time, 0.01);
 		Assert.True(bar.GetComponentInChildren<ParticleEmitter>().emit);
 		Assert.True(bar.GetComponentInChildren<AudioSource>().isPlaying);
 		Assert.Equal(1, iTween.tweenCount(shake.gameObject));
@@ -309,6 +309,9 @@ public class HudTests : SceneTest
 		Transform shadow = text.transform.Find("shadow");
 		Assert.Equal("Final Lap", shadow.GetComponent<TextMesh>().text);
 		Assert.Equal(Color.black.ToString(), shadow.renderer.material.color.ToString());
+		Material copy = shadow.renderer.sharedMaterial;
+		Host.Step(0.02f);
+		Assert.Same(copy, shadow.renderer.sharedMaterial);
 		Assert.Equal(new Vector3(0, 0, 0.15f), shadow.localPosition);
 		Assert.Equal(1, text.transform.childCount);
 	}

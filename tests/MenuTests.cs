@@ -156,6 +156,20 @@ public class MenuTests : SceneTest
 	}
 
 	[Fact]
+	public void AnActivationStateManagerShowsOneSceneObjectAtATime()
+	{
+		GameObject garage = null, track = null;
+		Host.Load("previs", () => { garage = new GameObject("Garage"); track = new GameObject("Track"); });
+		StateManagerActivation states = new StateManagerActivation { objects = new[] { garage, track } };
+		states.SetState(0);
+		states.SetState(1);
+		states.SetState(0);
+		Host.Step(0.02f);
+		Assert.NotNull(GameObject.Find("Garage"));
+		Assert.Null(GameObject.Find("Track"));
+	}
+
+	[Fact]
 	public void HubGuiFocusMovesWithTheArrows()
 	{
 		HubGui gui = null;

@@ -148,6 +148,8 @@ public class MovementTests : SceneTest
 		bar.SetValue(1.5f);
 		Host.Step(0.3f);
 		Assert.InRange(popIn.localScale.x, 0.1f, 1.9f);
+		onEnable.gameObject.SetActive(false);
+		onEnable.gameObject.SetActive(true);
 		Assert.InRange(parent.GetChild(1).localScale.x, 0f, 0.01f);
 		Host.Step(0.8f);
 		Assert.Equal(new[] { float.Epsilon, float.Epsilon, float.Epsilon }, new[] { scaler.transform.localScale.x, scaler.transform.localScale.y, scaler.transform.localScale.z });

@@ -7,6 +7,7 @@ using UnityEngine;
 [RequireComponent(typeof(MeshRenderer))]
 public class HUDShadowText : MonoBehaviour {
 	GameObject shadow;
+	Material shadowSource;
 	
 	public Color shadowColor = Color.black;
 	public Vector3 shadowOffset = Vector3.forward*0.15f;
@@ -43,8 +44,11 @@ public class HUDShadowText : MonoBehaviour {
 		
 		// Update the shadow if necessary
 		shadowTextMesh.text = textMesh.text;
-		shadowRenderer.material = renderer.sharedMaterial;
-		shadowRenderer.material.color = new Color(shadowColor.r, shadowColor.g, shadowColor.b, shadowRenderer.material.color.a);
+		if (shadowSource != renderer.sharedMaterial) {
+			shadowSource = renderer.sharedMaterial;
+			shadowRenderer.material = shadowSource;
+		}
+		shadowRenderer.material.color = new Color(shadowColor.r, shadowColor.g, shadowColor.b, shadowSource.color.a);
 		shadow.transform.localPosition = shadowOffset;
 	}
 }

@@ -9,12 +9,17 @@ public class ScaleUpOnEnable : MonoBehaviour {
 	public float delay = 0;
 	public iTween.EasingType function;
 	
+	private Vector3 finalScale;
+	
+	public void Awake() {
+		finalScale = transform.localScale;
+	}
+	
 	public void OnEnable() {
 		ScaleUp();
 	}
 	
 	private void ScaleUp() {
-		Vector3 finalScale = transform.localScale;
 		transform.localScale = new Vector3(float.Epsilon, float.Epsilon, float.Epsilon);
 		iTween.scaleTo(gameObject, time, delay, finalScale, function);
 		

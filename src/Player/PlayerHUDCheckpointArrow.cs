@@ -68,7 +68,7 @@ public class PlayerHUDCheckpointArrow : MonoBehaviour {
 		if(raceCompeditor.HasMissedCheckpoint) {
 			arrowInstance.animation.Play("ArrowWarning");
 		}
-		else if(lastCheckpoint != raceCheckpoint.gameObject && animation != null) {
+		else if(lastCheckpoint != raceCheckpoint.gameObject && arrowInstance.animation != null) {
 			arrowInstance.animation.Play("ArrowPulse");
 		}
 		lastCheckpoint = raceCheckpoint.gameObject;

@@ -12,8 +12,7 @@ public class PrevisChangeSceneButton : MonoBehaviour
 
 		if (GUILayout.Button(buttonText))
 		{
-			if (Application.isLoadingLevel) return;
-			Application.LoadLevel(switchToSceneId);
+			if (!Application.isLoadingLevel) Application.LoadLevel(switchToSceneId);
 		}
 
 		GUILayout.EndArea();

@@ -35,13 +35,14 @@ public class StateManagerActivation
 		if (objects.Length > stateId) {
 			currentId = stateId;
 			
-			//Destroy the object in order to unload all the assets it uses
+			//Deactivate the current state object
 			if (currentInstance != null) {
-				Object.Destroy (currentInstance);
+				currentInstance.SetActive (false);
 			}
 			
 			if (objects[stateId] != null) {
 				currentInstance = objects[stateId];
+				currentInstance.SetActive (true);
 				
 				//state object parent: state manager object
 				if (parent != null) {
@@ -56,7 +57,7 @@ public class StateManagerActivation
 	public void Disable()
 	{
 		if (currentInstance != null) {
-			Object.Destroy (currentInstance);
+			currentInstance.SetActive (false);
 		}
 	}
 }

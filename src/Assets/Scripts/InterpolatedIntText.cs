@@ -23,6 +23,7 @@ public class InterpolatedIntText : MonoBehaviour
 	{
 		targetValue = newValue;
 
+		StopAllCoroutines();
 		StartCoroutine( InterpolateCoroutine() );
 	}
 

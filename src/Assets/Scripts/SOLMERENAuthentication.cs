@@ -35,7 +35,7 @@ public class SOLMERENAuthentication : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if(SocialManager.Instance == null) {
-			socialManager = Instantiate(socialManagerPrefab) as SocialManager;
+			socialManager = ((GameObject)Instantiate(socialManagerPrefab)).GetComponent<SocialManager>();
 		} else {
 			socialManager = SocialManager.Instance;
 		}

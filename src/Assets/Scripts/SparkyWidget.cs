@@ -24,6 +24,14 @@ public class SparkyWidget : MonoBehaviour
 		}
 	}
 	
+	public void OnDisable()
+	{
+		if(mainLine != null)
+		{
+			mainLine.OnFinished -= OnLineFinished;
+		}
+	}
+	
 	public void Start()
 	{
 	}

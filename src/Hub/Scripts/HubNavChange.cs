@@ -18,7 +18,7 @@ public class HubNavChange : MonoBehaviour {
             HubScreen.activeScreen.ActivateChild(to);
         } else {
             to.gameObject.SetActiveRecursively(true);
-            to.tutorialScreen.BroadcastMessage("OnActivate", SendMessageOptions.DontRequireReceiver);
+            to.BroadcastMessage("OnActivate", SendMessageOptions.DontRequireReceiver);
         }
     }
 }

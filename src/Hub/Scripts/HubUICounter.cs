@@ -17,6 +17,7 @@ public class HubUICounter : MonoBehaviour {
             obj.SendMessage("Deactivate");
         }
 
+        StopAllCoroutines();
         StartCoroutine(UpdateCounterObjectsCoroutine(count));
     }
 

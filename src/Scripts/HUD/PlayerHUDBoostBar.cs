@@ -60,7 +60,7 @@ public class PlayerHUDBoostBar : MonoBehaviour
 			animation[valueClip.name].layer = 0;
 			animation.Play(valueClip.name);
 			animation[valueClip.name].speed = 0.0f;
-			animation[valueClip.name].time = boostEnergy/animation[valueClip.name].length;
+			animation[valueClip.name].time = boostEnergy*animation[valueClip.name].length;
 
 			// Also handle pulse while filling up.
 			if (animation[pulseClip.name] != null && PlayerStats.Instance.IsBoostFilling)

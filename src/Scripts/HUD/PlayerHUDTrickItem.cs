@@ -16,7 +16,7 @@ public class PlayerHUDTrickItem : MonoBehaviour
 	
 	public void Start()
 	{
-		destroyTime = idleTimeToLive;
+		destroyTime = Time.time + idleTimeToLive;
 		StartCoroutine(ScaleAndDestroyCoroutine());
 	}
 	

@@ -93,7 +93,7 @@ public class PlayerHudPositionStack : MonoBehaviour
 		newItem.SetName(compeditor.name);
 
 		GameObject newObject = newItem.gameObject;
-		SetupSubObject(name, newObject);
+		SetupSubObject(compeditor.name, newObject);
 		
 		// Set verticle pos
 		newObject.transform.localPosition = offset * pos;

@@ -56,6 +56,9 @@ public class UIObjectBehaviour : MonoBehaviour
 		}
 		if(focusOnAwake) {
 			Debug.Log("focusing " + name);
+			if(UIFocusManager.Instance.focus != null && UIFocusManager.Instance.focus != this) {
+				UIFocusManager.Instance.focus.LoseFocusEvent();
+			}
 			UIFocusManager.Instance.focus = this;
 			GainFocusEvent();	
 		}
