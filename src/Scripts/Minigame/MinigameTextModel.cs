@@ -30,6 +30,7 @@ public class MinigameTextModel
 		public Curve curve;
 		public float currentValue;
 		public List<int> characterIds = new List<int>();
+		static System.Random rand = new System.Random();
 
 		public Section(Curve curve)
 		{
@@ -48,10 +49,9 @@ public class MinigameTextModel
 			{
 				characterIds.Add((int)startId+i);
 			}
-			System.Random rand = new System.Random();
 			for (int i = 0; i != characterIds.Count; ++i)
 			{
-				int loc = rand.Next(count-1);
+				int loc = rand.Next(i, characterIds.Count);
 				int tmp = characterIds[i];
 				characterIds[i] = characterIds[loc];
 				characterIds[loc] = tmp;
@@ -67,14 +67,13 @@ public class MinigameTextModel
 			//how many will be herd coreectly
 			int numCorrect = (int)(curve.GetValue(currentValue)*numChars);
 		
-			System.Random rand = new System.Random();;
 			for (int i = 0; i != numChars; ++i)
 			{
 				int charId = characterIds[i];
 				//what happens if we try to access an out-of-bounds char or word?//DIY don't
 				if (charId < 0 || charId >= textArray.Length) continue;
 
-				char incorrectChar = incorrectText.Length > charId ? incorrectText[charId] : (char)rand.Next('a', 'z');
+				char incorrectChar = incorrectText.Length > charId ? incorrectText[charId] : (char)rand.Next('a', 'z' + 1);
 				char correctChar = correctText[charId];
 				textArray[charId] = i < numCorrect ? correctChar : incorrectChar;
 			}
@@ -138,7 +137,7 @@ public class MinigameTextModel
 		{
 			do
 			{
-				c = (char)rand.Next((int)'A', (int)'Z');
+				c = (char)rand.Next((int)'A', (int)'Z' + 1);
 			} 
 			while (c == correctChar);
 		}
@@ -146,7 +145,7 @@ public class MinigameTextModel
 		{
 			do
 			{
-				c = (char)rand.Next((int)'a', (int)'z');
+				c = (char)rand.Next((int)'a', (int)'z' + 1);
 			} 
 			while (c == correctChar);
 		}
@@ -154,7 +153,7 @@ public class MinigameTextModel
 		{
 			do
 			{
-				c = (char)rand.Next((int)'0', (int)'9');
+				c = (char)rand.Next((int)'0', (int)'9' + 1);
 			} 
 			while (c == correctChar);
 		}

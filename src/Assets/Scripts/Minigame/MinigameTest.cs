@@ -157,7 +157,7 @@ public class MinigameTest : MonoBehaviour
 
 			charStyle.normal.textColor = model.CurrentText[i] == model.CorrectText[i] ? Color.white : fadeColor;
 
-			Rect pos = new Rect(location.x, location.y, location.x + tileSize.x,location.y + tileSize.y);
+			Rect pos = new Rect(location.x, location.y, tileSize.x, tileSize.y);
 			GUI.backgroundColor = Color.Lerp(sectionColor, Color.black, 0.5f);
 			GUI.Label(pos, model.CurrentText[i].ToString(), charStyle);
 			location = new Vector2( location.x + tileSize.x, location.y);
@@ -225,7 +225,7 @@ public class MinigameTest : MonoBehaviour
 
 	void SetValue(float newValue, int sectionId)
 	{
-		if (sectionBindings.Length <= sectionId) return;
+		if (sections.Length <= sectionId) return;
 		MinigameTestSection section = sections[sectionId];
 
 		float newClampedVal = Mathf.Clamp01(newValue);
@@ -240,7 +240,7 @@ public class MinigameTest : MonoBehaviour
 
 	void ChangeValue(float amount, int sectionId)
 	{
-		if (sectionBindings.Length <= sectionId) return;
+		if (sections.Length <= sectionId) return;
 		MinigameTestSection section = sections[sectionId];
 
 		float oldVal = section.currentValue;
