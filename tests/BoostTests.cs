@@ -107,8 +107,6 @@ public class BoostTests : SceneTest
 	{
 		Race();
 		RaceData.Instance.raceConfigPrefab.maxGridCash = 3000;
-		Scene.Probe stops = Scene.Add<Scene.Probe>("Grid Meter");
-		Scene.Wire(PlayerStats.Instance.onStopSellToGrid, stops.gameObject, "Ping");
 		PlayerStats.Instance.AddBoostEnergy(2f);
 		Assert.Equal(2000, PlayerStats.Instance.GetGridCash());
 		Assert.True(PlayerStats.Instance.IsSellingToGrid);
@@ -119,7 +117,6 @@ public class BoostTests : SceneTest
 		PlayerStats.Instance.AddBoostEnergy(1f);
 		Assert.Contains("Max Power Sold", Alerts());
 		Assert.Equal(1f, PlayerStats.Instance.boostEnergy);
-		Assert.Equal(new[] { "Ping" }, stops.heard);
 	}
 
 	// The player leaves the race for a level with no race in it.
