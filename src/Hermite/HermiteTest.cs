@@ -49,22 +49,22 @@ public class HermiteTest : MonoBehaviour {
 		
 		for(int i=0; i<controlPoints.Count-1; i++){
 			
-			// Points
-			Vector3 p1 = controlPoints[i].position;
-			Vector3 p2 = controlPoints[i].forward*controlPoints[i].localScale.z;
-			Vector3 p3 = controlPoints[i+1].position;
-			Vector3 p4 = controlPoints[i+1].forward*controlPoints[i+1].localScale.z;
+			// Points and tangents
+			Vector3 p0 = controlPoints[i].position;
+			Vector3 m0 = controlPoints[i].forward*controlPoints[i].localScale.z;
+			Vector3 p1 = controlPoints[i+1].position;
+			Vector3 m1 = controlPoints[i+1].forward*controlPoints[i+1].localScale.z;
 			
 			// Left and right 'ribs' of the path
-			Vector3 lastPoint = p1;
-			Vector3 lastRight = Vector3.Cross(p2.normalized, Vector3.up);
+			Vector3 lastPoint = p0;
+			Vector3 lastRight = Vector3.Cross(m0.normalized, Vector3.up);
 
 			for(int k=1; k<=steps; k++){
 				
 				// Pick a stepping point and get location and tangent
-				float t = (float)k/(float)steps;
-				Vector3 point = Curves.Hermite(p1, p2, p3, p4, t);
-				Vector3 tangent = Curves.HermiteTangent(p1, p2, p3, p4, t).normalized;
+				float t = (float)k/steps;
+				Vector3 point = Curves.Hermite(p0, m0, p1, m1, t);
+				Vector3 tangent = Curves.HermiteTangent(p0, m0, p1, m1, t).normalized;
 				
 				// Draw the middle line
 				Vector3 right = Vector3.Cross(tangent, Vector3.up);

@@ -17,9 +17,9 @@ public class HoverBot : MonoBehaviour
 
 		if(dataSource == null || spline == null) return;
 
-		var raceData = dataSource.GetComponent<RaceController>();
-		if(raceData == null || raceData.Compeditors.Length == 0) return;
-		var compeditor = raceData.Compeditors[0];
+		var raceController = dataSource.GetComponent<RaceController>();
+		if(raceController == null || raceController.Compeditors.Length == 0) return;
+		var compeditor = raceController.Compeditors[0];
 		if(compeditor == null) return;
 
 		leadT = spline.GetNearestT(compeditor.transform.position) + this.leadT;

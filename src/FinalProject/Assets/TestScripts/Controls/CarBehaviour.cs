@@ -239,7 +239,7 @@ public class CarBehaviour : MonoBehaviour
 		// Apply stopping force before doing any physics
 		FixedUpdate_ApplyStoppingForce();
 		
-		var downwardSpeed = Vector3.Dot(transform.forward, config.mainBody.velocity);
+		var forwardSpeed = Vector3.Dot(transform.forward, config.mainBody.velocity);
 		
 		FixedUpdate_UpdateWheelEffects();
 		FixedUpdate_UpdateMaxSpeed();
@@ -249,19 +249,19 @@ public class CarBehaviour : MonoBehaviour
 			return;
 		}
 		
-		FixedUpdate_ApplyEngineTorque(downwardSpeed);
+		FixedUpdate_ApplyEngineTorque(forwardSpeed);
 		
 		FixedUpdate_ApplyDownforce();
 		
-		FixedUpdate_ApplySteering(downwardSpeed);
+		FixedUpdate_ApplySteering(forwardSpeed);
 
 		FixedUpdate_ApplyButteredToastForce();
 
-		FixedUpdate_ApplyDrag(downwardSpeed);
+		FixedUpdate_ApplyDrag(forwardSpeed);
 
-		FixedUpdate_AirSteer(downwardSpeed);
+		FixedUpdate_AirSteer(forwardSpeed);
 
-		bool isReverse = motor < 0 && downwardSpeed > float.Epsilon; 
+		bool isReverse = motor < 0 && forwardSpeed > float.Epsilon; 
 		bool isRest = Mathf.Abs(motor) < float.Epsilon; 
 		if(isReverse || isRest)
 		{
@@ -446,19 +446,19 @@ public class CarBehaviour : MonoBehaviour
 		if(motor == 0)
 		{
 			float stoppingExponent = 4f;
-			float stoppingDistance = (0.25f);
-			float slowingDistance = 4f;
+			float stoppingSpeed = 0.25f;
+			float slowingSpeed = 4f;
 
 			
-			var speedSqr = rigidbody.velocity.magnitude;
-			if(speedSqr < stoppingDistance)
+			var speed = rigidbody.velocity.magnitude;
+			if(speed < stoppingSpeed)
 			{
 				m_stopped = true;
 				rigidbody.drag = float.MaxValue;
 			}
-			else if(speedSqr < slowingDistance)
+			else if(speed < slowingSpeed)
 			{
-				var ratio = 1f - (speedSqr / slowingDistance);
+				var ratio = 1f - (speed / slowingSpeed);
 				rigidbody.AddForce(rigidbody.velocity * -Mathf.Pow(ratio, stoppingExponent), ForceMode.VelocityChange);
 			}
 		}

@@ -127,7 +127,7 @@ public class CarGenerate
 	{
 		GenBody(transform);
 		GenWheels(transform);
-		GeenBoostEffect(transform);
+		GenBoostEffect(transform);
 		Generate_FindModNodes(transform);
 		Generate_ApplyPhysicsMaterial(transform);
 	}
@@ -180,7 +180,7 @@ public class CarGenerate
 		return null;
 	}
 	
-	void GeenBoostEffect(Transform transform)
+	void GenBoostEffect(Transform transform)
 	{
 		if(options.data.boostPfxPrefab != null)
 		{
@@ -270,17 +270,17 @@ public class CarGenerate
 				instance.SendMessage("SetSlipPrefab", options.data.wheelSlipPrefab);
 			}
 			
-			string traceStr = "B_Wheel_";
+			string boneName = "B_Wheel_";
 			if(isBackWheel)
-				traceStr += "R_";
+				boneName += "R_";
 			else
-				traceStr += "F_";
+				boneName += "F_";
 			
 			if(isRightWheel)
-				traceStr += "R";
+				boneName += "R";
 			else
-				traceStr += "L";
-			var bone = FindChildTransform(traceStr, transform);
+				boneName += "L";
+			var bone = FindChildTransform(boneName, transform);
 			if(bone != null)
 			{
 				instance.SendMessage("SetWheelBone", bone);

@@ -116,8 +116,7 @@ public class CarSetupBehaviour : MonoBehaviour
 		if(stateSource.defaultState.data == null) return null;
  
 		CarStateData state = stateSource.GetState(type);
-		CarStateData ret = stateSource.statsConverter.CalcConfigData(state,stats);
-		return ret;
+		return stateSource.statsConverter.CalcConfigData(state,stats);
 	}
  
 	//called whenever the car has latest stats& state. updates all rigidbodies.
@@ -138,11 +137,11 @@ public class CarSetupBehaviour : MonoBehaviour
 				DrivingSurface.Surface surf = DrivingSurface.GetSurface(hit.collider,hit.point);
 				
 				float mul = surf != null ? surf.sidewaysGripMultiplier : 1;
-				WheelFrictionCurve w = wheel.forwardFriction;
-				WheelFrictionCurve h = wheel.sidewaysFriction;
-				w.stiffness *= mul;
-				h.stiffness *= mul;
-				wheel.sidewaysFriction = h;
+				WheelFrictionCurve forwardFriction = wheel.forwardFriction;
+				WheelFrictionCurve sidewaysFriction = wheel.sidewaysFriction;
+				forwardFriction.stiffness *= mul;
+				sidewaysFriction.stiffness *= mul;
+				wheel.sidewaysFriction = sidewaysFriction;
 			}
 		}
 	}
