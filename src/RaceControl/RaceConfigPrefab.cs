@@ -26,11 +26,11 @@ public class RaceConfigPrefab : MonoBehaviour
             case 0:
                 return mainPrize;
             case 1:
-                return (int)((float)mainPrize * 0.75f);
+                return (int)(mainPrize * 0.75f);
             case 2:
-                return (int)((float)mainPrize * 0.5f);
+                return (int)(mainPrize * 0.5f);
             case 3:
-                return (int)((float)mainPrize * 0.25f);
+                return (int)(mainPrize * 0.25f);
         }
 
         return 0;

@@ -328,16 +328,16 @@ public class RaceData : MonoBehaviour
         }
 
         // Announce sparky!
-        const string STR_SparastatePlaceFirst = "Sparky_Race_PlaceFirst";
-        const string SPR_SparastatePlaceSecond = "Sparky_Race_PlaceSecond";
-        const string SPR_SparastatePlaceThird = "Sparky_Race_PlaceThird";
-        const string SPR_SparastatePlaceFourth = "Sparky_Race_PlaceFourth";
+        const string STR_SparkyPlaceFirst = "Sparky_Race_PlaceFirst";
+        const string STR_SparkyPlaceSecond = "Sparky_Race_PlaceSecond";
+        const string STR_SparkyPlaceThird = "Sparky_Race_PlaceThird";
+        const string STR_SparkyPlaceFourth = "Sparky_Race_PlaceFourth";
 
         string[] sparkyString = new string[4];
-        sparkyString[0] = STR_SparastatePlaceFirst;
-        sparkyString[1] = SPR_SparastatePlaceSecond;
-        sparkyString[2] = SPR_SparastatePlaceThird;
-        sparkyString[3] = SPR_SparastatePlaceFourth;
+        sparkyString[0] = STR_SparkyPlaceFirst;
+        sparkyString[1] = STR_SparkyPlaceSecond;
+        sparkyString[2] = STR_SparkyPlaceThird;
+        sparkyString[3] = STR_SparkyPlaceFourth;
 
         if (mapId > 0 && mapId < 4 && playerPlace < sparkyString.Length)
         {
@@ -352,7 +352,7 @@ public class RaceData : MonoBehaviour
         #region [SOCIAL SAVE]
         if(mapId > 0)
         {
-            int index = ((mapId - 1) * 3) + this.RaceNumber;
+            int index = ((mapId - 1) * EconomyManager.NumRaces) + this.RaceNumber;
             LevelRecord lvlRecord = new LevelRecord(index, playerCar.FinishTime, playerPlace,
                                                             EconomyManager.GetNumPodsForRace(mapId,RaceNumber),
                                                             EconomyManager.GetSupportersForRace(mapId,RaceNumber));

@@ -81,7 +81,7 @@ public class AISteer : MonoBehaviour
 		
 		Vector3 start = transform.position;
 		
-		Vector3 end = transform.position;;
+		Vector3 end = transform.position;
 		for (int i = waypointId; i < (waypointLoop ? waypoints.Length * 2 : waypoints.Length) && pathDist > 0.0f; i++)
 		{
 			end = waypoints[i % waypoints.Length].transform.position;

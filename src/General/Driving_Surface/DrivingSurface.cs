@@ -22,7 +22,6 @@ public abstract class DrivingSurface : MonoBehaviour {
 	public static Surface GetSurface(Collider fromCollider,Vector3 atPoint)
 	{
 		DrivingSurface surface = fromCollider.GetComponent<DrivingSurface>();
-		Surface ret = surface == null ? null : surface.GetSurface(atPoint);
-		return ret;
+		return surface == null ? null : surface.GetSurface(atPoint);
 	}
 }

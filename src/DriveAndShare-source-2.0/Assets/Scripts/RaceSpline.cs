@@ -56,13 +56,13 @@ public class RaceSpline : MonoBehaviour {
             Vector3 pw = Vector3.Cross(v1.normalized, Vector3.up);
 
             for (int s = 1; s <= steps; s++) {
-                float t = (float)s/(float)steps;
+                float t = (float)s/steps;
 
                 Vector3 cp = Curves.Hermite(p1, v1, p2, v2, t);
                 Vector3 co = Curves.HermiteTangent(p1, v1, p2, v2, t).normalized;
                 Vector3 cw = Vector3.Cross(co, Vector3.up);
                 
-                float segmentL = (t + j)/(float)controlPoints.Count;
+                float segmentL = (t + j)/controlPoints.Count;
                 
                 Gizmos.color = new Color(segmentL, segmentL, segmentL, 1.0f);
                 Gizmos.DrawLine(pp, cp);
@@ -172,8 +172,7 @@ public class RaceSpline : MonoBehaviour {
                 float segmentT = 1.0f;
                 if (pointFromCurve.sqrMagnitude > 0) {
                     float nextPointDistance = pointFromCurve.magnitude;
-                    float temp = Vector3.Dot(pointFromCurve / nextPointDistance, point - curPoint) / nextPointDistance;
-                    segmentT = Mathf.Clamp01(temp);
+                    segmentT = Mathf.Clamp01(Vector3.Dot(pointFromCurve / nextPointDistance, point - curPoint) / nextPointDistance);
                 }
                 
                 float pointT = Mathf.Lerp(a, b, segmentT);
