@@ -70,20 +70,20 @@ public class HubCheats : MonoBehaviour {
         setProgress(true);
     }
     
-    void setProgress(bool resetVal) {
+    void setProgress(bool unlocked) {
         SetKey("hub_Unlocked", true);
         SetKey(EconomyManager.GetMapUnlockedKey(1), true);
-        SetKey(EconomyManager.GetMapUnlockedKey(2), resetVal);
-        SetKey(EconomyManager.GetMapUnlockedKey(3), resetVal);
+        SetKey(EconomyManager.GetMapUnlockedKey(2), unlocked);
+        SetKey(EconomyManager.GetMapUnlockedKey(3), unlocked);
         SetKey(EconomyManager.GetRaceUnlockedKey(1, 1), true);
-        SetKey(EconomyManager.GetRaceUnlockedKey(1, 2), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(1, 3), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(2, 1), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(2, 2), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(2, 3), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(3, 1), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(3, 2), resetVal);
-        SetKey(EconomyManager.GetRaceUnlockedKey(3, 3), resetVal);
+        SetKey(EconomyManager.GetRaceUnlockedKey(1, 2), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(1, 3), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(2, 1), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(2, 2), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(2, 3), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(3, 1), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(3, 2), unlocked);
+        SetKey(EconomyManager.GetRaceUnlockedKey(3, 3), unlocked);
     }
     
     public void SetKey(string key, bool unlocked) {

@@ -30,8 +30,7 @@ public class HubGuiScreenMiniGame : HubGuiScreen {
         Rollover(button1Rect);
         if (GUI.Button(button1Rect, "Level 1"))
         {
-            int state = 0;
-            minigame.SendMessage("SetState", state); 
+            minigame.SendMessage("SetState", 0);
         }
         
         Rollover(button2Rect);

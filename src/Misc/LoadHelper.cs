@@ -11,8 +11,8 @@ public class LoadHelper : MonoBehaviour {
 	// which can now be loaded as a Unity stream.
 	public static void LoadLevel(string levelName) {
 		GameObject go = new GameObject();
-		LoadHelper asset = go.AddComponent<LoadHelper>();
-		asset.levelName = levelName;
+		LoadHelper helper = go.AddComponent<LoadHelper>();
+		helper.levelName = levelName;
 	}
 	
 	// Use this for initialization
@@ -34,6 +34,6 @@ public class LoadHelper : MonoBehaviour {
 		Rect boxRect = new Rect(progressRect.xMin+4, progressRect.yMin+4, Mathf.Max((progressRect.width-8)*progress, 8), progressRect.height-8);
 		
 		GUI.Box(progressRect, string.Empty);
-		GUI.Box(boxRect, ""+((progress<1.0f)?"Downloading":"Loading"));
+		GUI.Box(boxRect, (progress<1.0f)?"Downloading":"Loading");
 	}
 }

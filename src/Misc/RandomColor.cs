@@ -24,10 +24,10 @@ public class RandomColor : MonoBehaviour {
 		}
 		
 		// Sample container
-		MeshRenderer[] meshMeshRenderers = GetComponentsInChildren<MeshRenderer>();
+		MeshRenderer[] meshRenderers = GetComponentsInChildren<MeshRenderer>();
 		
 		// Randomise the color on the mesh materials
-		foreach(MeshRenderer mr in meshMeshRenderers) {
+		foreach(MeshRenderer mr in meshRenderers) {
 			
 			// Get a random color
 			Color newColor = new Color(Random.value, Random.value, Random.value, 1.0f);

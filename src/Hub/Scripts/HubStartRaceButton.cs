@@ -7,14 +7,14 @@ public class HubStartRaceButton : MonoBehaviour {
 	
 	public void OnPreActivate() {
 		Debug.Log("HubStartRaceButton:OnPreActivate " + name);
-		UIObjectBehaviour rob = GetComponent<UIObjectBehaviour>();
-		if (rob == null) {
+		UIObjectBehaviour uiObject = GetComponent<UIObjectBehaviour>();
+		if (uiObject == null) {
 			return;	
 		}
 		int mapId = HubSelectMapButton.currentMapId;
 		
-		rob.unlockKey = EconomyManager.GetRaceUnlockedKey(mapId, raceNumber+1);
-		Debug.Log( name + " Setting unlock key to " + rob.unlockKey);
+		uiObject.unlockKey = EconomyManager.GetRaceUnlockedKey(mapId, raceNumber+1);
+		Debug.Log( name + " Setting unlock key to " + uiObject.unlockKey);
 	}
 	
 	public void OnGainFocus() {

@@ -29,19 +29,19 @@ public class PlayerHUDSpeedGague : MonoBehaviour
 			return;
 		}
 		
-		CarStateData defaultState = csb.GetState(CarStateType.Boost);
-		if (defaultState == null)
+		CarStateData state = csb.GetState(CarStateType.Boost);
+		if (state == null)
 		{
-			defaultState = csb.GetState(CarStateType.Default);
+			state = csb.GetState(CarStateType.Default);
 		}
 		
-		if (defaultState == null)
+		if (state == null)
 		{
 			return;
 		}
 
 		speed = player.rigidbody.velocity.magnitude;
-		float maxSpeed = defaultState.maxSpeed;
+		float maxSpeed = state.maxSpeed;
 
 		if (speedAnim && progressClip != null && speedAnim[progressClip.name] != null)
 		{
