@@ -47,7 +47,7 @@ public class MinigameTextModel
 		{
 			for (int i = 0; i != count; ++i)
 			{
-				characterIds.Add((int)startId+i);
+				characterIds.Add(startId+i);
 			}
 			for (int i = 0; i != characterIds.Count; ++i)
 			{
@@ -137,7 +137,7 @@ public class MinigameTextModel
 		{
 			do
 			{
-				c = (char)rand.Next((int)'A', (int)'Z' + 1);
+				c = (char)rand.Next('A', 'Z' + 1);
 			} 
 			while (c == correctChar);
 		}
@@ -145,7 +145,7 @@ public class MinigameTextModel
 		{
 			do
 			{
-				c = (char)rand.Next((int)'a', (int)'z' + 1);
+				c = (char)rand.Next('a', 'z' + 1);
 			} 
 			while (c == correctChar);
 		}
@@ -153,7 +153,7 @@ public class MinigameTextModel
 		{
 			do
 			{
-				c = (char)rand.Next((int)'0', (int)'9' + 1);
+				c = (char)rand.Next('0', '9' + 1);
 			} 
 			while (c == correctChar);
 		}
