@@ -31,8 +31,8 @@ public class PlayerHUDTimer : MonoBehaviour
 	{
 		int minutes = (int)(time/60);
 		int seconds = (int)(time-minutes*60);
-		int milliseconds = (int)(((time-minutes*60)-seconds)*100);
+		int hundredths = (int)(((time-minutes*60)-seconds)*100);
 
-		return string.Format("{0:D2}:{1:D2}:{2:D2}", minutes, seconds, milliseconds);
+		return string.Format("{0:D2}:{1:D2}:{2:D2}", minutes, seconds, hundredths);
 	}
 }
