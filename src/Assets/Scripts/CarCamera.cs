@@ -46,7 +46,7 @@ public class CarCamera : MonoBehaviour
     {
         if (target == null && targetTag.Length > 0)
         {
-            GameObject targetObj = GameObject.FindGameObjectWithTag(targetTag) as GameObject;
+            GameObject targetObj = GameObject.FindGameObjectWithTag(targetTag);
             if (targetObj != null)
             {
                 target = targetObj.transform;

@@ -77,8 +77,8 @@ public class RaceResultScreen : EndOfRaceGUI
 		
 		int seconds = (int)(time - (minutes * 60));
 		
-		int tenths = (int)((time - (minutes * 60) - seconds) * 100);
-		return String.Format("{0:D2}:{1:D2}:{2:D2}", minutes, seconds, tenths);
+		int hundredths = (int)((time - (minutes * 60) - seconds) * 100);
+		return String.Format("{0:D2}:{1:D2}:{2:D2}", minutes, seconds, hundredths);
 	}
 	
 	private static string GetPlaceString(int place)

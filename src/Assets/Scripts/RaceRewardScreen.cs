@@ -44,8 +44,8 @@ public class RaceRewardScreen : EndOfRaceGUI
 		int moneyAmount = RaceData.Instance.raceConfigPrefab.GetPrizeMoney(PlayerStats.Instance.Place);
 		raceCashObject.SendMessage("SetValue", moneyAmount);
 		
-		int gridPower = PlayerStats.Instance.GetGridCash();
-		gridCashObject.SendMessage("SetValue", gridPower);
+		int gridCash = PlayerStats.Instance.GetGridCash();
+		gridCashObject.SendMessage("SetValue", gridCash);
 		
 		UpdateCounters();
 	}

@@ -192,7 +192,7 @@ public class SavedState
 
             message += ("race_score_overall" + valueSplit + splitter);
             
-            message += "totalmoney" + valueSplit + EconomyManager.Cash;
+            message += GetTotalMoneyIdentifier() + valueSplit + EconomyManager.Cash;
 
 		    Application.ExternalCall("SOLMEREN.ProfileRecordScore", message);
 

@@ -33,7 +33,7 @@ public class SocialManager:MonoBehaviour
 
 	public bool UpdateLevelRecord(LevelRecord record)
 	{
-		bool syncOk = m_localView.UpdateLevelRecord(record);
+		m_localView.UpdateLevelRecord(record);
 		m_localView.UpdateUserDataThroughBrowser();		
 		return true;
 	}
@@ -72,7 +72,7 @@ public class SocialManager:MonoBehaviour
 	{
 			 
 		string[] statusSplit = status.Split(new string[] {": "}, StringSplitOptions.None);
-		m_loggedIn = statusSplit[0] == "success" ? true : false;
+		m_loggedIn = statusSplit[0] == "success";
 		EconomyManager.SetCurrentLoginStatus(statusSplit[0]);
 		
 		

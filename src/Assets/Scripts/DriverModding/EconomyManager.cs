@@ -68,23 +68,23 @@ public class EconomyManager : MonoBehaviour {
 	
 	public static int GetSupportersForRace(string raceKey)
 	{
-		int cashForRace = 0;
+		int supportersForRace = 0;
 		
 		int bestPlacing = PlayerPrefs.GetInt(raceKey + "_bestPlace", int.MaxValue);
 		switch(bestPlacing)
 		{
 		case 0: // 1st
-			cashForRace = 6; // Wins 6 supporters
+			supportersForRace = 6; // Wins 6 supporters
 			break;
 		case 1: // 2nd
-			cashForRace = 5; // Wins 5 supporters
+			supportersForRace = 5; // Wins 5 supporters
 			break;
 		case 2: // 3rd
-			cashForRace = 3; // Wins 3 supporters
+			supportersForRace = 3; // Wins 3 supporters
 			break;
 		}
 		
-		return cashForRace;
+		return supportersForRace;
 	}
 	
 	public static void AssignSupportersForPlace(int map, int race, int place)
@@ -324,21 +324,21 @@ public class EconomyManager : MonoBehaviour {
 	
 	public static void CheatGiveAllMods(int modLevel)
 	{
-		string[] mafs = new string[] {
+		string[] modFamilies = new string[] {
 			"A", "B", "C"
 		};
-		string[] mods = new string[] {
+		string[] modTypes = new string[] {
 			"Boost", "Handling", "Power"
 		};
 		
-		for(int m=0; m<mafs.Length; m++)
+		for(int m=0; m<modFamilies.Length; m++)
 		{
-			for(int mo=0; mo<mods.Length; mo++)
+			for(int mo=0; mo<modTypes.Length; mo++)
 			{
 				for(int l = 1; l<= 3; l++)
 				{
 					
-					string modId = GetKeyForMod(mods[mo], mafs[m], l);
+					string modId = GetKeyForMod(modTypes[mo], modFamilies[m], l);
 					if(l <= modLevel)
 					{
 						Unlock(modId);

@@ -57,12 +57,12 @@ public class TerrainDrivingSurface : DrivingSurface
 		return dominant;
 	}
 	
-	private void GetPoint(Vector3 point, out int x, out int y)
+	private void GetPoint(Vector3 point, out int x, out int z)
 	{
 		TerrainData terrainData = Terrain.activeTerrain.terrainData;
 		int alphaMapResolution = terrainData.alphamapResolution;
 		Vector3 localPoint = Terrain.activeTerrain.transform.InverseTransformPoint(point);
 		x = Mathf.Min((int)(Mathf.Clamp01(localPoint.x/terrainData.size.x) * terrainData.alphamapResolution), alphaMapResolution - 1);
-		y = Mathf.Min((int)(Mathf.Clamp01(localPoint.z/terrainData.size.z) * terrainData.alphamapResolution), alphaMapResolution - 1);
+		z = Mathf.Min((int)(Mathf.Clamp01(localPoint.z/terrainData.size.z) * terrainData.alphamapResolution), alphaMapResolution - 1);
 	}
 }
