@@ -54,11 +54,11 @@ public class RacePlayerCar : RaceControllerItem {
     }
     
     public void OnGUI_Disabled() {
-        var engine = GetComponent<CarBehaviour>();
+        var car = GetComponent<CarBehaviour>();
         var compeditor = GetComponent<RaceCompeditor>();
         
-        GUILayout.Label(string.Format("Gear: {0}\nRPM:{1}\nTorque:{2}\nT:{3}", engine.Engine.gearId, engine.Engine.engineRPM,
-                                        engine.Engine.engineTorque, compeditor.Controller.GetComponent<RaceData>().raceSpline.GetNearestT(transform.position)));
+        GUILayout.Label(string.Format("Gear: {0}\nRPM:{1}\nTorque:{2}\nT:{3}", car.Engine.gearId, car.Engine.engineRPM,
+                                        car.Engine.engineTorque, compeditor.Controller.GetComponent<RaceData>().raceSpline.GetNearestT(transform.position)));
     }
     
     public void OnEnterPowerZone(RacePowerZone pz) {
