@@ -199,7 +199,7 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void HubScreensSendTheControllerToTheNextScreenAndLevel()
 	{
-		GameObject entry = null, map = null, mod = null, lab = null, cam = null;
+		GameObject entry = null, map = null, mod = null, lab = null, cam = null, decrypt = Host.Prefab("Decrypt");
 		Host.Load("hub", () =>
 		{
 			GameObject root = new GameObject("Hub");
@@ -207,6 +207,9 @@ public class MenuTests : SceneTest
 			map = HubScreen<HubGuiScreenMap>(root, "Map", new Vector3(10, 0, 0));
 			mod = HubScreen<HubGuiScreenMod>(root, "Mod", new Vector3(0, 0, 10));
 			lab = HubScreen<HubGuiScreenMiniGame>(root, "Lab", new Vector3(0, 5, 0));
+			PrevisStateManager research = Scene.Add<PrevisStateManager>(root, "Minigame");
+			research.states.prefabs = new[] { decrypt };
+			lab.GetComponent<HubGuiScreenMiniGame>().minigame = research.gameObject;
 			cam = Scene.Add<HubGuiController>(root, "Main Camera").gameObject;
 			cam.GetComponent<HubGuiController>().screens = new[] { entry, map, mod, lab };
 		});
@@ -222,6 +225,13 @@ public class MenuTests : SceneTest
 		Host.Click("Go to Entry");
 		Host.Step(1.6f);
 		Assert.True(entry.active);
+		Host.Click("Research");
+		Host.Step(1.6f);
+		Host.Click("Level 1");
+		Host.Step(0.02f);
+		Assert.NotNull(GameObject.Find("Decrypt(Clone)"));
+		Host.Click("Go to Entry");
+		Host.Step(1.6f);
 		Host.Click("Race");
 		Host.Step(1.6f);
 		Host.Click("Level 1");

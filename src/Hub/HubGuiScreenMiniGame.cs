@@ -30,7 +30,8 @@ public class HubGuiScreenMiniGame : HubGuiScreen {
         Rollover(button1Rect);
         if (GUI.Button(button1Rect, "Level 1"))
         {
-            minigame.SendMessage("SetState", 0);
+            int state = 0;
+            minigame.SendMessage("SetState", state); 
         }
         
         Rollover(button2Rect);
